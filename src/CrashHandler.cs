@@ -18,7 +18,7 @@ public class CrashHandler : MonoBehaviour {
     private bool isPaused = false;
     private int headIndex = 0;
     //The crashHandler needs greater control over Thrusters and Carscript in order to stop movement and to fix some issues with visual effects.
-    private ThrusterScript thrusters;
+    private ThrusterScriptAI thrusters;
     private CarController carScript;
     
     [HideInInspector] 
@@ -59,7 +59,7 @@ public class CrashHandler : MonoBehaviour {
             PositionPool[i] = new PositionHolder();
         }
 
-        thrusters = gameObject.GetComponent<ThrusterScript>();
+        thrusters = gameObject.GetComponent<ThrusterScriptAI>();
         carScript = gameObject.GetComponent<CarController>();
         // Requires a scene object with this exact name carrying AutoCam and
         // ProtectCameraFromWallClip, otherwise Start throws.

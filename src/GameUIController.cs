@@ -913,7 +913,7 @@ public class GameUIController : MonoBehaviour {
 		ResultsPositionLabelElimination.text = AppendOrdinalIndicator(userPosition);
 		GiveReward(userPosition, RaceModes.EliminationMode);
 
-			if(raceStatus == RaceStatus.Win){
+			if(raceStatus == RaceStatus.won){
 				descriptionForFBShare = string.Empty;
 				captionForFBShare = "I just won a race on Vertigo, a free and futuristic racing game. Think you can match my skills?";
 				RaceWinSprite.gameObject.SetActive(true);
@@ -925,7 +925,7 @@ public class GameUIController : MonoBehaviour {
 				RaceLostSprite.gameObject.SetActive(true);
 			}
 		
-		// The label text comes from the RaceStatus name, for example "You Win!".
+		// The label text comes from the RaceStatus name, for example "You won!".
 		EliminationLabel.text = "You " + raceStatus.ToString() + "!";
 			
 		EliminationLabel.GetComponent<TweenAlpha>().ResetToBeginning();

@@ -637,7 +637,7 @@ public class GameplayProgressManager : MonoBehaviour
         ship.rigidbody.isKinematic = true;
 
         ship.GetComponent<CarController>().enabled = false;
-        ship.GetComponent<ThrusterScript>().enabled = false;
+        ship.GetComponent<ThrusterScriptAI>().enabled = false;
         ship.GetComponent<CrashHandler>().enabled = false;
 
     }
@@ -647,6 +647,6 @@ public class GameplayProgressManager : MonoBehaviour
         yield return new WaitForSeconds(5f);
         ship.rigidbody.isKinematic = true;
         ship.GetComponent<AICarController>().enabled = false;
-        ship.GetComponent<ThrusterScript>().enabled = false;
+        ship.GetComponent<ThrusterScriptAI>().enabled = false;
     }
 }

@@ -3,13 +3,14 @@ using System;
 
 public enum TrackNumber
 {
-		TrackOne,
-		TrackTwo,
-		TrackThree,
-		TrackFour,
-		TrackFive,
-		TrackSix,
-		TrackSeven,
+		Track1,
+		Track2,
+		Track3,
+		Track4,
+		Track5,
+		Track6,
+		Track7,
+		Track8,
 		/// <summary>
 		/// Set to 10 so it stays clear of the track indices used to look up _tracks.
 		/// </summary>

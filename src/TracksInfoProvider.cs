@@ -19,7 +19,7 @@ public class TracksInfoProvider : SingletonBase<TracksInfoProvider>
 						return null;
 				}
 
-				// The enum value is used as an array index, so _tracks must be ordered TrackOne
+				// The enum value is used as an array index, so _tracks must be ordered Track1
 				// onward.
 				return _tracksInfo._tracks [(int)trackNumber];
 		}

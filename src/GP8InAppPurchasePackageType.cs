@@ -1,0 +1,12 @@
+/// <summary>
+/// The store's products.
+/// </summary>
+public enum GP8InAppPurchasePackageType
+{
+	PackageTypePlatinum,
+	PackageTypeGold,
+	PackageTypeSilver,
+	PackageTypeBronze,
+	PackageTypeRemoveAds,
+	PackageTypeRestorePurchases
+}

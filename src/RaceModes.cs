@@ -1,0 +1,5 @@
+public enum RaceModes
+{
+	ClassicMode,
+	EliminationMode
+}

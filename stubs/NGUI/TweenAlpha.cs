@@ -1,0 +1,17 @@
+// Replacement of NGUI (the UI library): tweens the alpha of the widget or panel on its object.
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    protected override void Sample(float factor)
+    {
+        UIRect rect = GetComponent<UIRect>();
+        if (rect != null)
+        {
+            rect.alpha = Mathf.Lerp(from, to, factor);
+        }
+    }
+}

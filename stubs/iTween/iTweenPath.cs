@@ -1,0 +1,30 @@
+// Replacement of iTween's path component: a named list of nodes that a scene places.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class iTweenPath : MonoBehaviour
+{
+    private static readonly Dictionary<string, iTweenPath> _paths = new Dictionary<string, iTweenPath>();
+
+    public string pathName = string.Empty;
+    public List<Vector3> nodes = new List<Vector3>();
+
+    void OnEnable()
+    {
+        _paths[pathName] = this;
+    }
+
+    void OnDisable()
+    {
+        _paths.Remove(pathName);
+    }
+
+    /// <summary>
+    /// The nodes of the enabled path of that name, or null when there is none.
+    /// </summary>
+    public static Vector3[] GetPath(string requestedName)
+    {
+        iTweenPath path;
+        return _paths.TryGetValue(requestedName, out path) && path != null ? path.nodes.ToArray() : null;
+    }
+}

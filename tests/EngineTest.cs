@@ -1,0 +1,45 @@
+using System;
+using ChartboostSDK;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Every test starts from a fresh engine, fresh service stand-ins and the game's first-launch state.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+    protected EngineTest()
+    {
+        EngineLoop.Reset();
+        Debug.logEnabled = false;
+        FB.Reset();
+        Chartboost.Reset();
+        MoPub.Reset();
+        AppStore.Reset();
+        Analytics.Reset();
+        GameServer.Reset();
+        Social.Reset();
+        Constants.CURRENT_GAMESTATE = "Start";
+        Constants.SELECTED_TRACK = TrackNumber.None;
+        Constants.SELECTED_RACE_MODE = RaceModes.ClassicMode;
+        Constants.CURRENT_TRACK = 0;
+        Constants.NEXT_SCENE_TO_LOAD = string.Empty;
+        Constants.APP_LAUNCHED = true;
+        Constants.IS_RACE_FINISHED = false;
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+    }
+
+    /// <summary>
+    /// A scene object holding a new component of the type.
+    /// </summary>
+    protected static T Make<T>(string name = null) where T : Component
+    {
+        return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+    }
+}
