@@ -30,6 +30,7 @@ namespace UnityEngine
         private static float _fixedAccumulator;
         private static bool _inFrame;
         private static string _levelToLoad;
+        private static bool _resetting;
 
         internal static bool BuildingAsset;
         internal static int FrameCount;
@@ -101,19 +102,15 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
+            _resetting = true;
             foreach (GameObject go in _objects.ToArray())
             {
                 if (go.transform.parent == null)
                 {
-                    try
-                    {
-                        DestroyNow(go);
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    DestroyNow(go);
                 }
             }
+            _resetting = false;
             _objects.Clear();
             _invokes.Clear();
             _coroutines.Clear();
@@ -370,6 +367,10 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
+                if (_resetting)
+                {
+                    return;
+                }
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 throw;
             }
