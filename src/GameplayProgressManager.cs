@@ -302,9 +302,10 @@ public class GameplayProgressManager : MonoBehaviour
         try
         {
             Vector3 currentPos = ships[(int)shipIndex].transform.position;
-            // Looks one checkpoint past the current index. On the last checkpoint this goes out of
-            // range and falls through to a distance of 0.
-            Vector3 checkpointPos = checkPoints[currentCheckpoint[(int)shipIndex] + 1].position;
+            // Checkpoint numbers start at 1, so the next one sits at the index of the current
+            // number. On the last checkpoint this goes out of range and falls through to a
+            // distance of 0.
+            Vector3 checkpointPos = checkPoints[currentCheckpoint[(int)shipIndex]].position;
             return Vector3.Distance(currentPos, checkpointPos);
         }
         catch (IndexOutOfRangeException)
@@ -425,8 +426,8 @@ public class GameplayProgressManager : MonoBehaviour
         }
         // Puts the ship on the checkpoint it last reached in order, facing the same way as that
         // checkpoint.
-        ships[(int)shipIndex].transform.position = checkPoints[currentCheckpoint[(int)shipIndex]].transform.position;
-        ships[(int)shipIndex].transform.localEulerAngles = checkPoints[currentCheckpoint[(int)shipIndex]].transform.localEulerAngles;
+        ships[(int)shipIndex].transform.position = checkPoints[currentCheckpoint[(int)shipIndex] - 1].transform.position;
+        ships[(int)shipIndex].transform.localEulerAngles = checkPoints[currentCheckpoint[(int)shipIndex] - 1].transform.localEulerAngles;
     }
 
     public IEnumerator BlinkShipOnRespawnEffect(ShipIndexes shipIndex)

@@ -341,7 +341,7 @@ public class GarageSceneController : ScenesBase
 	/// </summary>
 	public void onPoupUpConfirmCarUnlockOK()
 	{
-		if(_totalCoins >= SingletonBase<CarInfoProvider>.Instance.GetCarPrice(_currentCarIndex))
+		if(CashFlow.GetTotalCash() >= SingletonBase<CarInfoProvider>.Instance.GetCarPrice(_currentCarIndex))
 		{
 
 			PlayerPrefsUtility.SetInt("Car"+_currentCarIndex+"Lock" , 1);

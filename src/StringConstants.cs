@@ -15,5 +15,5 @@ public static class StringConstants
 
 	public const string RESOURCE_PATH_FOR_USER_CAR_PREFABS = "Prefabs/Cars/";
 	public const string RESOURCE_PATH_FOR_AISHIPS_PREFABS = "Prefabs/AIShips/";
-	public const string RESOURCE_PATH_FOR_AISHIP = "AIShip";
+	public const string RESOURCE_PATH_FOR_AISHIP = "Opponent";
 }

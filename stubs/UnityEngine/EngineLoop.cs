@@ -61,15 +61,15 @@ namespace UnityEngine
                 {
                     _fixedAccumulator -= Time.fixedDeltaTime;
                     Time.deltaTime = Time.fixedDeltaTime;
-                    ForEachBehaviour(b => CallMessage(b, "FixedUpdate", null, false));
+                    ForEachBehaviour(b => Call(b, "FixedUpdate"));
                     Physics.Simulate(Time.fixedDeltaTime);
                 }
                 Time.deltaTime = frameDelta;
-                ForEachBehaviour(b => CallMessage(b, "Update", null, false));
+                ForEachBehaviour(b => Call(b, "Update"));
                 RunInvokes();
                 RunCoroutines();
-                ForEachBehaviour(b => CallMessage(b, "LateUpdate", null, false));
-                ForEachBehaviour(b => CallMessage(b, "OnGUI", null, false));
+                ForEachBehaviour(b => Call(b, "LateUpdate"));
+                ForEachBehaviour(b => Call(b, "OnGUI"));
             }
             finally
             {
@@ -153,6 +153,19 @@ namespace UnityEngine
                         action(behaviour);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// A frame message, with Start first for a script that has not started yet (one made
+        /// during this frame).
+        /// </summary>
+        private static void Call(MonoBehaviour behaviour, string message)
+        {
+            StartIfNeeded(behaviour);
+            if (behaviour._enabled && !behaviour._destroyed && behaviour.gameObject.activeInHierarchy)
+            {
+                CallMessage(behaviour, message, null, false);
             }
         }
 
