@@ -42,8 +42,8 @@ public class RaceScene
         GameObject floor = new GameObject("Floor");
         floor.tag = "Floor";
         floor.AddComponent<BoxCollider>();
-        floor.transform.position = new Vector3(0f, -0.5f, CircuitLength / 2f);
-        floor.transform.localScale = new Vector3(200f, 1f, CircuitLength * 2f);
+        floor.transform.position = new Vector3(0f, -0.5f, CircuitLength * 2.5f);
+        floor.transform.localScale = new Vector3(200f, 1f, CircuitLength * 6f);
 
         scene.Initializer = new GameObject("RaceSceneInitializer").AddComponent<RaceSceneInitializer>();
         scene.Initializer._cameraRig = scene.CameraRig;

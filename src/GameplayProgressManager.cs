@@ -424,10 +424,11 @@ public class GameplayProgressManager : MonoBehaviour
             shipsMesh.enabled = false;
             StartCoroutine(BlinkShipOnRespawnEffect(shipIndex));
         }
-        // Puts the ship on the checkpoint it last reached in order, facing the same way as that
-        // checkpoint.
-        ships[(int)shipIndex].transform.position = checkPoints[currentCheckpoint[(int)shipIndex] - 1].transform.position;
-        ships[(int)shipIndex].transform.localEulerAngles = checkPoints[currentCheckpoint[(int)shipIndex] - 1].transform.localEulerAngles;
+        // Puts the ship on the checkpoint it last reached in order (the first one before it has
+        // reached any), facing the same way as that checkpoint.
+        int reached = Math.Max(currentCheckpoint[(int)shipIndex], 1) - 1;
+        ships[(int)shipIndex].transform.position = checkPoints[reached].transform.position;
+        ships[(int)shipIndex].transform.localEulerAngles = checkPoints[reached].transform.localEulerAngles;
     }
 
     public IEnumerator BlinkShipOnRespawnEffect(ShipIndexes shipIndex)

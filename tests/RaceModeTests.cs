@@ -1,0 +1,161 @@
+using UnityEngine;
+using Xunit;
+
+public class RaceModeTests : RaceTest
+{
+    [Fact]
+    public void EliminationRemovesTheLastShipEveryCountdownUntilThePlayerWins()
+    {
+        LoadRace(RaceModes.EliminationMode, TrackNumber.Track1, 0);
+        RunToGreen();
+        Cross(0, 1, 2, 3);
+        Cross(1, 1, 2);
+        Cross(2, 1);
+
+        EngineLoop.Run(25.5f);
+        Assert.Equal(Color.red, UI.TimeLabel.color);
+        EngineLoop.Run(4.6f);
+
+        Assert.Equal("5th Eliminated!", UI.EliminationLabel.text);
+        Assert.Equal(3, System.Linq.Enumerable.Count(Scene.Initializer._opponents, o => o.activeSelf));
+        Assert.True(Ship(1).activeSelf);
+        Assert.True(Ship(2).activeSelf);
+        Assert.Equal(Color.white, UI.TimeLabel.color);
+
+        EngineLoop.Run(32f);
+        Assert.Equal("4th Eliminated!", UI.EliminationLabel.text);
+        Assert.True(Ship(1).activeSelf);
+        EngineLoop.Run(64f);
+
+        Assert.All(Scene.Initializer._opponents, o => Assert.False(o.activeSelf));
+        Assert.True(UI.RaceWinSprite.gameObject.activeSelf);
+        Assert.Equal("1st", UI.ResultsPositionLabelElimination.text);
+        int reward = SingletonBase<RewardsInfoProvider>.Instance.getCoins(0, 0);
+        Assert.Equal(string.Format("{0:n0}", reward), UI.ResultsRewardLabelElimination.text);
+        Assert.Equal(reward, CashFlow.GetTotalCash());
+        Assert.Equal(1, Social.BestScore("leaderboard_race1"));
+    }
+
+    [Fact]
+    public void ThePlayerEliminatedLosesAtOnce()
+    {
+        LoadRace(RaceModes.EliminationMode, TrackNumber.Track1, 0);
+        RunToGreen();
+        for (int ship = 1; ship <= 4; ship++)
+        {
+            Cross(ship, 1, 2);
+        }
+
+        EngineLoop.Run(30.2f);
+
+        Assert.True(UI.RaceLostSprite.gameObject.activeSelf);
+        Assert.Equal("5th", UI.ResultsPositionLabelElimination.text);
+        Assert.All(Scene.Initializer._opponents, o => Assert.False(o.activeSelf));
+        Assert.Equal(SingletonBase<RewardsInfoProvider>.Instance.getCoins(0, 4), CashFlow.GetTotalCash());
+        EngineLoop.Run(3.1f);
+        Assert.True(Ship(0).rigidbody.isKinematic);
+        Assert.False(Ship(0).GetComponent<CarController>().enabled);
+    }
+
+    [Fact]
+    public void PauseFreezesTheRaceUntilResume()
+    {
+        LoadRace(RaceModes.ClassicMode);
+        RunToGreen();
+        EngineLoop.Run(1f);
+
+        Input.SetKeyDown(KeyCode.Escape);
+        EngineLoop.Step(1f / 60f);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(UI.PauseCamera.activeSelf);
+        Assert.False(UI.GameUI.activeSelf);
+        Assert.True(Ship(0).rigidbody.isKinematic);
+        Assert.All(Ship(0).GetComponents<AudioSource>(), source => Assert.Equal(0f, source.volume));
+        string time = UI.TimeLabel.text;
+        EngineLoop.Run(1f);
+        Assert.Equal(time, UI.TimeLabel.text);
+
+        UI.OnPauseMenuSettings();
+        Assert.True(UI.SettingsUI.activeSelf);
+        Assert.False(UI.PauseMenuUI.activeSelf);
+        UI.OnSettingBackButtonPressed();
+        Assert.True(UI.PauseMenuUI.activeSelf);
+        UI.OnInfoButtonClick();
+        EngineLoop.Run(1.1f);
+        Assert.Equal(1f, UI.TutorialUI.GetComponent<UIPanel>().alpha);
+        UI.OnTutorialExit();
+        EngineLoop.Run(1.1f);
+        Assert.Equal(0f, UI.TutorialUI.GetComponent<UIPanel>().alpha);
+
+        Input.SetKeyDown(KeyCode.Escape);
+        EngineLoop.Step(1f / 60f);
+        Assert.True(UI.exitPopup.activeSelf);
+        UI.onExitPopupNO();
+
+        UI.OnPauseMenuResume();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(UI.PauseCamera.activeSelf);
+        Assert.True(UI.GameUI.activeSelf);
+        Assert.All(Ship(0).GetComponents<AudioSource>(), source => Assert.Equal(PlayerPrefsUtility.GetSFXVolume(), source.volume));
+        EngineLoop.Run(1f);
+        Assert.NotEqual(time, UI.TimeLabel.text);
+    }
+
+    [Fact]
+    public void PauseMenuRestartsOrQuitsToTheGarage()
+    {
+        LoadRace(RaceModes.ClassicMode);
+        string raceScene = Application.loadedLevelName;
+        RunToGreen();
+        UI.onPause();
+
+        UI.OnPauseMenuReset();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(raceScene, Constants.NEXT_SCENE_TO_LOAD);
+        Assert.Equal("SceneTransition", Application.loadedLevelName);
+        Assert.Contains("end:Gameplay", Analytics.events);
+
+        LoadRace(RaceModes.ClassicMode);
+        RunToGreen();
+        UI.onPause();
+        UI.OnPauseMenuQuit();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(GameStates.Result.ToString(), Constants.CURRENT_GAMESTATE);
+        Assert.NotEqual(raceScene, Constants.NEXT_SCENE_TO_LOAD);
+        Assert.Equal("SceneTransition", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void TheResetButtonPutsASlowCarAgainstAWallBackOnItsCheckpoint()
+    {
+        LoadRace(RaceModes.ClassicMode);
+        RunToGreen();
+        Cross(0, 1, 2);
+        GameObject wall = new GameObject("Wall");
+        wall.tag = "Wall";
+        Ship(0).SendMessage("OnCollisionStay", new Collision(wall.AddComponent<BoxCollider>()));
+        Ship(0).rigidbody.velocity = Vector3.zero;
+
+        EngineLoop.Step(1f / 60f);
+        Assert.True(UI.ShipResetButton.activeSelf);
+        UI.OnUserShipResetButtonPressed();
+
+        Assert.Equal(Checkpoint(2).position, Ship(0).transform.position);
+    }
+
+    [Fact]
+    public void AnOpponentOffTheFloorForASecondIsRespawnedAfterALapsLastCheckpoint()
+    {
+        LoadRace(RaceModes.ClassicMode);
+        RunToGreen();
+        Cross(2, 1, 2, 3, 4);
+        Place(2, 500f, 400f);
+
+        EngineLoop.Run(0.9f);
+        Assert.Equal(500f, Ship(2).transform.position.x);
+        EngineLoop.Run(0.2f);
+
+        Assert.Equal(Checkpoint(4).position.x, Ship(2).transform.position.x);
+        Assert.False(Ship(2).transform.Find("ShipModel").GetComponent<MeshRenderer>().enabled);
+    }
+}
