@@ -4,19 +4,19 @@ using UnityEngine;
 
 public class iTweenPath : MonoBehaviour
 {
-    private static readonly Dictionary<string, iTweenPath> _paths = new Dictionary<string, iTweenPath>();
+    private static readonly List<iTweenPath> _paths = new List<iTweenPath>();
 
     public string pathName = string.Empty;
     public List<Vector3> nodes = new List<Vector3>();
 
     void OnEnable()
     {
-        _paths[pathName] = this;
+        _paths.Add(this);
     }
 
     void OnDisable()
     {
-        _paths.Remove(pathName);
+        _paths.Remove(this);
     }
 
     /// <summary>
@@ -24,7 +24,7 @@ public class iTweenPath : MonoBehaviour
     /// </summary>
     public static Vector3[] GetPath(string requestedName)
     {
-        iTweenPath path;
-        return _paths.TryGetValue(requestedName, out path) && path != null ? path.nodes.ToArray() : null;
+        iTweenPath path = _paths.Find(p => p != null && p.pathName == requestedName);
+        return path != null ? path.nodes.ToArray() : null;
     }
 }
