@@ -140,7 +140,7 @@ public class CameraEffectTests : EngineTest
     {
         MeshRenderer renderer = Make<MeshRenderer>();
         Material material = new Material("Lava");
-        material.SetColor("_TintColor", Color.black);
+        material.SetColor("_TintColor", Color.blue);
         renderer.sharedMaterials = new[] { material };
         renderer.gameObject.AddComponent<AnimatedUVs>();
 

@@ -36,7 +36,7 @@ public class ProtectCameraFromWallClip : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(_pivot.position, -_pivot.forward, out hit, _originalDistance) && hit.collider.tag != dontClipTag)
         {
-            distance = Mathf.Max(hit.distance, closestDistance);
+            distance = System.Math.Max(hit.distance, closestDistance);
         }
         _camera.localPosition = new Vector3(0f, 0f, -distance);
     }

@@ -17,12 +17,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
-        public float pitch = 1f;
         public float dopplerLevel = 1f;
         public AudioRolloffMode rolloffMode;
         public int priority = 128;
         public bool loop;
-        public bool playOnAwake = true;
         public AudioClip clip;
         private bool _playing;
         private float _startTime;

@@ -26,10 +26,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && _gameObject != null && _gameObject.activeInHierarchy; }
-        }
     }
 }

@@ -39,15 +39,5 @@ namespace UnityEngine
         {
             this.collider = collider;
         }
-
-        public GameObject gameObject
-        {
-            get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
     }
 }

@@ -18,11 +18,6 @@ namespace UnityEngine
             }
         }
 
-        public static void LogError(object message)
-        {
-            Log(message);
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end)
         {
         }

@@ -404,11 +404,6 @@ namespace UnityEngine
             _invokes.RemoveAll(i => i.Owner == owner && i.Method == method);
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Exists(i => i.Owner == owner && i.Method == method);
-        }
-
         private static void RunInvokes()
         {
             foreach (PendingInvoke invoke in _invokes.ToArray())

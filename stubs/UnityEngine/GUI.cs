@@ -4,9 +4,7 @@ namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        MiddleCenter
+        UpperLeft
     }
 
     public class GUIStyleState
@@ -31,10 +29,6 @@ namespace UnityEngine
         public static void Label(Rect position, string text, GUIStyle style)
         {
             lastLabel = text;
-        }
-
-        public static void DrawTexture(Rect position, Texture image)
-        {
         }
     }
 }

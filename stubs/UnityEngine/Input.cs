@@ -6,14 +6,10 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None,
         Space,
         I,
         Escape,
-        RightArrow,
-        LeftArrow,
-        UpArrow,
-        DownArrow
+        RightArrow
     }
 
     public struct Touch

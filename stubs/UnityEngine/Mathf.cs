@@ -8,7 +8,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
 
         public static float Clamp(float value, float min, float max)
         {
@@ -45,30 +44,10 @@ namespace UnityEngine
             return (float)Math.Floor(value);
         }
 
-        public static float Sqrt(float value)
-        {
-            return (float)Math.Sqrt(value);
-        }
 
-        public static float Min(float a, float b)
-        {
-            return Math.Min(a, b);
-        }
 
-        public static float Max(float a, float b)
-        {
-            return Math.Max(a, b);
-        }
 
-        public static float Sin(float value)
-        {
-            return (float)Math.Sin(value);
-        }
 
-        public static float Cos(float value)
-        {
-            return (float)Math.Cos(value);
-        }
 
         public static float Repeat(float t, float length)
         {

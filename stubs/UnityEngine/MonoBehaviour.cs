@@ -21,11 +21,6 @@ namespace UnityEngine
             EngineLoop.CancelInvoke(this, methodName);
         }
 
-        public bool IsInvoking(string methodName)
-        {
-            return EngineLoop.IsInvoking(this, methodName);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return EngineLoop.StartCoroutine(this, routine, null);

@@ -10,11 +10,6 @@ namespace UnityEngine
         public Collider collider;
         public float distance;
         public Vector3 point;
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
     }
 
     public static class LayerMask
@@ -60,11 +55,6 @@ namespace UnityEngine
                 }
             }
             return found;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-        {
-            return Raycast(origin, direction, out hitInfo, Mathf.Infinity);
         }
 
         private static bool Hit(Collider collider, Vector3 origin, Vector3 dir, out float distance)

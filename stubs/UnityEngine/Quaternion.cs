@@ -120,11 +120,6 @@ namespace UnityEngine
             return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, 0.25f * t, (r.y - u.x) / t);
         }
 
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
-        }
-
         public static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -156,11 +151,6 @@ namespace UnityEngine
             Quaternion q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
             float n = (float)Math.Sqrt(Dot(q, q));
             return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-        }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            return Slerp(a, b, t);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

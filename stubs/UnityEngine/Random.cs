@@ -15,11 +15,6 @@ namespace UnityEngine
             return min + (max - min) * value;
         }
 
-        public static int Range(int min, int max)
-        {
-            return max <= min ? min : _random.Next(min, max);
-        }
-
         public static Vector3 insideUnitSphere
         {
             get

@@ -19,12 +19,6 @@ namespace UnityEngine
             set { transform.rotation = value; }
         }
 
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
         public void AddForce(Vector3 force)
         {
             _force += force;
@@ -38,11 +32,6 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque)
         {
             _torque += torque;
-        }
-
-        public void AddRelativeTorque(Vector3 torque)
-        {
-            _torque += transform.TransformDirection(torque);
         }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position)

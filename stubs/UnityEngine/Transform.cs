@@ -145,11 +145,6 @@ namespace UnityEngine
             rotation = turn * rotation;
         }
 
-        public void Rotate(Vector3 eulerAngles)
-        {
-            localRotation = localRotation * Quaternion.Euler(eulerAngles);
-        }
-
         /// <summary>
         /// A descendant by a path of child names ("a/b"), inactive ones included; null if none.
         /// </summary>
