@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Runs the scene: Awake/OnEnable on activation, Start before the first Update, FixedUpdate in
-    /// 0.02 s steps of scaled time, Update, Invokes, coroutines, LateUpdate, OnGUI; destruction and
+    /// 0.02 s steps of scaled time, Update, coroutines, Invokes, LateUpdate, OnGUI; destruction and
     /// scene loads at the end of the frame.
     /// </summary>
     public static class EngineLoop
@@ -32,7 +32,6 @@ namespace UnityEngine
         private static string _levelToLoad;
         private static bool _resetting;
 
-        internal static bool BuildingAsset;
         internal static int FrameCount;
 
         /// <summary>
@@ -66,8 +65,8 @@ namespace UnityEngine
                 }
                 Time.deltaTime = frameDelta;
                 ForEachBehaviour(b => Call(b, "Update"));
-                RunInvokes();
                 RunCoroutines();
+                RunInvokes();
                 ForEachBehaviour(b => Call(b, "LateUpdate"));
                 ForEachBehaviour(b => Call(b, "OnGUI"));
             }

@@ -18,7 +18,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject(string name) : this(name, EngineLoop.BuildingAsset)
+        public GameObject(string name) : this(name, false)
         {
         }
 
