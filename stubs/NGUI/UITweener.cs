@@ -11,11 +11,6 @@ public abstract class UITweener : MonoBehaviour
     private float _factor;
     private int _direction = 1;
 
-    public float tweenFactor
-    {
-        get { return _factor; }
-    }
-
     void Update()
     {
         float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;

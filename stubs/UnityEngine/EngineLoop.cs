@@ -50,7 +50,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += deltaTime;
             try
             {
                 ForEachBehaviour(StartIfNeeded);

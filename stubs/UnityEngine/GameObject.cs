@@ -190,7 +190,7 @@ namespace UnityEngine
 
         private void CollectComponents<T>(List<T> found, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy && !(_isAsset && _activeSelf))
+            if (!includeInactive && !activeInHierarchy)
             {
                 return;
             }

@@ -6,7 +6,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
@@ -15,7 +14,6 @@ namespace UnityEngine
             time = 0f;
             deltaTime = 0f;
             unscaledDeltaTime = 0f;
-            realtimeSinceStartup = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
