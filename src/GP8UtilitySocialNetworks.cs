@@ -243,6 +243,7 @@ public static class GP8UtilitySocialNetworks
         else
         {
             Debug.Log("Login was successful!");
+            FacebookLoginSuccess();
         }
     }
 

@@ -15,6 +15,9 @@ public abstract class EngineTest : IDisposable
         EngineLoop.Reset();
         Debug.logEnabled = false;
         FB.Reset();
+        // The Facebook account the tests sign in with, as the Graph API answers for it.
+        FB.graph["/me"] = "{\"id\":\"100\",\"name\":\"Jane Doe\"}";
+        FB.graph["/me/friends"] = "{\"data\":[{\"id\":\"11\",\"name\":\"Ann Lee\"},{\"id\":\"22\",\"name\":\"Bo\"}]}";
         Chartboost.Reset();
         MoPub.Reset();
         AppStore.Reset();

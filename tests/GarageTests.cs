@@ -176,19 +176,58 @@ public class GarageTests : GarageTest
     }
 
     [Fact]
-    public void CarPaintStoresTheColourOfTheShownCarAndResetClearsIt()
+    public void CarPaintStoresTheColourOfTheShownCarAndAResetReachesTheNextRace()
     {
-        BuildGarage();
+        RaceScene race = null;
+        EngineLoop.SceneLoaded += scene =>
+        {
+            if (scene == "SceneTransition")
+            {
+                Make<SceneTransition>();
+            }
+            else if (scene == "LoadingScene")
+            {
+                Make<LoadingScene>();
+            }
+            else if (scene == "Garage_Vertigo")
+            {
+                BuildGarage();
+            }
+            else
+            {
+                race = RaceScene.Build();
+            }
+        };
+        Application.LoadLevel("Garage_Vertigo");
         EngineLoop.Step(1f / 60f);
         Garage.OnButtonClickNext();
         Garage.OnButtonClickCarPaint();
-
         Garage._colorPickerScript.OnColorSelected(new Color(0.25f, 0.5f, 1f, 1f));
         Assert.Equal(new Color(0.25f, 0.5f, 1f, 1f), PlayerPrefsUtility.GetBodyColorForCarId(1).ParseColor());
         Assert.Equal(string.Empty, PlayerPrefsUtility.GetBodyColorForCarId(0));
 
+        Garage.OnButtonClickPrevious();
+        Garage.OnButtonClickCarPaint();
+        Garage._colorPickerScript.OnColorSelected(Color.red);
+        Garage.OnButtonClickTrack2();
+        EngineLoop.Run(0.1f);
+        Assert.Equal(Color.red, Body(race).GetColor("_DiffuseColor"));
+
+        race.UI.OnPauseMenuQuit();
+        EngineLoop.Run(0.1f);
+        Garage.OnButtonClickCarPaint();
         Garage.OnButtonClickCarPaintReset();
-        Assert.Equal(string.Empty, PlayerPrefsUtility.GetBodyColorForCarId(1));
+        Assert.Equal(string.Empty, PlayerPrefsUtility.GetBodyColorForCarId(0));
+        Garage.OnButtonClickTrack2();
+        EngineLoop.Run(0.1f);
+        Assert.Equal(Color.white, Body(race).GetColor("_DiffuseColor"));
+    }
+
+    private static Material Body(RaceScene race)
+    {
+        Car car = CarInfoProvider.Instance.GetCarDetailsById(PlayerPrefsUtility.GetSelectedCarID());
+        Renderer model = race.Initializer._userCar.transform.Find("VehicleModel/Model").gameObject.renderer;
+        return Array.Find(model.sharedMaterials, m => m.name == car._bodyMaterialName);
     }
 
     [Fact]

@@ -72,7 +72,7 @@ public class RaceResultTests : RaceTest
         EngineLoop.Run(1.1f);
 
         UI.OnResultScreenShareButtonPressed();
-        Assert.Equal("Login", FB.sent[FB.sent.Count - 1][0]);
+        Assert.Equal("Login", FB.sent[0][0]);
         UI.OnResultScreenShareButtonPressed();
         Assert.Equal("Feed", FB.sent[FB.sent.Count - 1][0]);
 

@@ -124,9 +124,11 @@ public class ServicesTests : EngineTest
     public void LeaderboardsTakeTimesAndPositionsAndShowBoards()
     {
         GP8UtilityLeaderboardsAndAchievements.PostTimeToLeaderboards("01:15:30", "times");
+        GP8UtilityLeaderboardsAndAchievements.PostTimeToLeaderboards("01:14:05", "times");
         GP8UtilityLeaderboardsAndAchievements.PostDataToLeaderboards(2, "positions");
+        GP8UtilityLeaderboardsAndAchievements.PostDataToLeaderboards(5, "positions");
 
-        Assert.Equal(7550, Social.BestScore("times"));
+        Assert.Equal(7408, Social.BestScore("times"));
         Assert.Equal(2, Social.BestScore("positions"));
         string all = Logged(GP8UtilityLeaderboardsAndAchievements.LoadLeaderboards);
         Assert.Contains("times", all);
@@ -155,7 +157,7 @@ public class ServicesTests : EngineTest
         GP8UtilitySocialNetworks.SocialLogin();
         Assert.True(FB.IsLoggedIn);
         GP8UtilitySocialNetworks.SocialInviteFriends(invite);
-        object[] request = FB.sent[1];
+        object[] request = FB.sent[3];
         Assert.Equal("AppRequest", request[0]);
         Assert.Equal("Come race", request[1]);
         Assert.Equal(new List<object> { "app_non_users" }, request[3]);
@@ -165,18 +167,18 @@ public class ServicesTests : EngineTest
         invite["FacebookInviteMaxFriends"] = string.Empty;
         invite["FacebookInviteExcludeIds"] = string.Empty;
         GP8UtilitySocialNetworks.SocialInviteFriends(invite);
-        Assert.Null(FB.sent[2][4]);
-        Assert.Null(FB.sent[2][5]);
+        Assert.Null(FB.sent[4][4]);
+        Assert.Null(FB.sent[4][5]);
 
         GP8UtilitySocialNetworks.SocialShare(invite);
-        Assert.Equal("Feed", FB.sent[3][0]);
+        Assert.Equal("Feed", FB.sent[5][0]);
         FB.graph["/me"] = "{\"id\":\"7\"}";
         Assert.Contains("Success Response:\n{\"id\":\"7\"}", Logged(() => GP8UtilitySocialNetworks.SocialApiCallToGet("/me")));
         GP8UtilitySocialNetworks.SocialDeepLink();
-        Assert.Equal("GetDeepLink", FB.sent[5][0]);
+        Assert.Equal("GetDeepLink", FB.sent[7][0]);
         GP8UtilitySocialNetworks.SocialLogEvent("Race", "Track", "Track1", 3f);
-        Assert.Equal(3f, FB.sent[6][2]);
-        Assert.Equal(new Dictionary<string, object> { { "Track", "Track1" } }, FB.sent[6][3]);
+        Assert.Equal(3f, FB.sent[8][2]);
+        Assert.Equal(new Dictionary<string, object> { { "Track", "Track1" } }, FB.sent[8][3]);
 
         GP8UtilitySocialNetworks.SocialLogout();
         Assert.False(FB.IsLoggedIn);
@@ -201,11 +203,8 @@ public class ServicesTests : EngineTest
     [Fact]
     public void LoginSuccessRegistersThePlayerWithFriendsFirstNames()
     {
-        FB.Login("email", null);
-        FB.graph["/me"] = "{\"id\":\"100\",\"name\":\"Jane Doe\"}";
-        FB.graph["/me/friends"] = "{\"data\":[{\"id\":\"11\",\"name\":\"Ann Lee\"},{\"id\":\"22\",\"name\":\"Bo\"}]}";
-
-        GP8UtilitySocialNetworks.FacebookLoginSuccess();
+        // Signs in with the account EngineTest gives the Graph API.
+        Make<SettingsController>().OnSocialLogin();
 
         Assert.Equal("100", PlayerPrefs.GetString("FacebookId"));
         Assert.Equal("Jane", PlayerPrefs.GetString("FacebookName"));

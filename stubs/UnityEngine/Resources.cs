@@ -48,8 +48,12 @@ namespace UnityEngine
             return asset;
         }
 
+        /// <summary>
+        /// Forgets the loaded assets, so the next Load of a path reads its file again.
+        /// </summary>
         public static AsyncOperation UnloadUnusedAssets()
         {
+            _loaded.Clear();
             return new AsyncOperation();
         }
 

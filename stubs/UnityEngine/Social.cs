@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's leaderboards (UnityEngine.Social; a platform service, not
-// rebuilt): ReportScore keeps the best score per board; ShowLeaderboardUI logs the boards.
+// rebuilt): ReportScore keeps the best (lowest) score per board, as the game posts times and
+// places; ShowLeaderboardUI logs the boards.
 // ShowLeaderboardUI(id) and BestScore are the stand-in's own, for the game's wrapper and tests.
 using System;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ namespace UnityEngine
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
             long best;
-            if (!_best.TryGetValue(board, out best) || score > best)
+            if (!_best.TryGetValue(board, out best) || score < best)
             {
                 _best[board] = score;
             }
@@ -37,7 +38,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The best score reported to a board, or 0.
+        /// The best (lowest) score reported to a board, or 0.
         /// </summary>
         public static long BestScore(string board)
         {
