@@ -8,23 +8,36 @@ public class RaceModeTests : RaceTest
     {
         LoadRace(RaceModes.EliminationMode, TrackNumber.Track1, 0);
         RunToGreen();
-        Cross(0, 1, 2, 3);
-        Cross(1, 1, 2);
-        Cross(2, 1);
+        for (int ship = 0; ship <= 4; ship++)
+        {
+            Cross(ship, 1, 2, 3);
+        }
 
         EngineLoop.Run(25.5f);
         Assert.Equal(Color.red, UI.TimeLabel.color);
-        EngineLoop.Run(4.6f);
+        // Until the countdown ends, the ships stand past checkpoint 3 in the last fifth of the
+        // lap, Opponent1 hindmost.
+        float[] along = { 490f, 410f, 470f, 450f, 430f };
+        for (int frame = 0; frame < 600 && Ship(1).activeSelf && UI.EliminationLabel.text != "5th Eliminated!"; frame++)
+        {
+            for (int ship = 0; ship <= 4; ship++)
+            {
+                Place(ship, 0f, along[ship]);
+            }
+            EngineLoop.Step(1f / 60f);
+        }
 
         Assert.Equal("5th Eliminated!", UI.EliminationLabel.text);
+        Assert.False(Ship(1).activeSelf);
         Assert.Equal(3, System.Linq.Enumerable.Count(Scene.Initializer._opponents, o => o.activeSelf));
-        Assert.True(Ship(1).activeSelf);
-        Assert.True(Ship(2).activeSelf);
+        EngineLoop.Run(0.5f);
         Assert.Equal(Color.white, UI.TimeLabel.color);
 
+        Cross(0, 4, 1);
+        Cross(2, 4);
         EngineLoop.Run(32f);
         Assert.Equal("4th Eliminated!", UI.EliminationLabel.text);
-        Assert.True(Ship(1).activeSelf);
+        Assert.True(Ship(2).activeSelf);
         EngineLoop.Run(64f);
 
         Assert.All(Scene.Initializer._opponents, o => Assert.False(o.activeSelf));
@@ -149,7 +162,7 @@ public class RaceModeTests : RaceTest
         LoadRace(RaceModes.ClassicMode);
         RunToGreen();
         Cross(2, 1, 2, 3, 4);
-        Place(2, 500f, 400f);
+        Place(2, 500f, 497f);
 
         EngineLoop.Run(0.9f);
         Assert.Equal(500f, Ship(2).transform.position.x);

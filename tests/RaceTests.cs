@@ -57,6 +57,7 @@ public class RaceTests : RaceTest
     {
         LoadRace(RaceModes.ClassicMode);
         float pivotStart = Scene.CameraRig.transform.Find("Pivot").localPosition.z;
+        float gridZ = Ship(0).transform.position.z;
 
         EngineLoop.Run(0.5f);
         Assert.True(UI._raceStartLights[0].GetComponent<UISprite>().alpha > 0f);
@@ -75,7 +76,7 @@ public class RaceTests : RaceTest
 
         EngineLoop.Run(1f);
         Assert.True(Scene.CameraRig.transform.Find("Pivot").localPosition.z > pivotStart);
-        Assert.True(Ship(0).transform.position.z > 20f);
+        Assert.True(Ship(0).transform.position.z > gridZ);
     }
 
     [Fact]
@@ -89,8 +90,8 @@ public class RaceTests : RaceTest
 
         Cross(0, 3);
         Cross(2, 1);
-        Place(0, 0f, 190f);
-        Place(2, 0f, 260f);
+        Place(0, 0f, 150f);
+        Place(2, 0f, 100f);
         Cross(3, 1);
         Assert.Equal("2/5", UI.UserPosition.text);
         Assert.False(UI.WrongWayLabel.gameObject.activeSelf);
