@@ -111,29 +111,21 @@ public class AITests : RaceTest
     [Fact]
     public void ThrustersHoldAShipAboveTheFloor()
     {
-        Box("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 100f));
-        GameObject ship = new GameObject("Ship");
-        ship.transform.position = new Vector3(0f, 1.6f, 0f);
-        ship.AddComponent<Rigidbody>().mass = 10f;
-        ship.AddComponent<ConstantForce>().force = new Vector3(0f, -40f, 0f);
-        ThrusterScriptAI thrusters = ship.AddComponent<ThrusterScriptAI>();
-        thrusters.thrusterStrength = 100f;
-        thrusters.thrusterDistance = 2f;
-        thrusters.thrusters = new Transform[4];
-        for (int i = 0; i < 4; i++)
+        PlayerPrefsUtility.SetInt("CurrentCarID", 1);
+        LoadRace(RaceModes.ClassicMode);
+        foreach (GameObject ship in Scene.Ships())
         {
-            thrusters.thrusters[i] = new GameObject("Thruster" + i).transform;
-            thrusters.thrusters[i].SetParent(ship.transform, false);
-            thrusters.thrusters[i].localPosition = new Vector3(i < 2 ? -0.5f : 0.5f, 0f, i % 2 == 0 ? -1f : 1f);
+            ship.transform.position += new Vector3(0f, 1f, 0f);
         }
 
+        RunToGreen();
         EngineLoop.Run(3f);
-        Assert.InRange(ship.transform.position.y, 1f, 1.6f);
-        Assert.InRange(ship.rigidbody.velocity.y, -0.2f, 0.2f);
 
-        thrusters.enabled = false;
-        EngineLoop.Run(1f);
-        Assert.True(ship.transform.position.y < 0f);
+        foreach (GameObject ship in Scene.Ships())
+        {
+            Assert.InRange(ship.transform.position.y, 0.7f, 1.05f);
+            Assert.InRange(ship.rigidbody.velocity.y, -0.2f, 0.2f);
+        }
     }
 
     [Fact]

@@ -111,9 +111,7 @@ public class CarTests : RaceTest
     public void ABarrelRollTriggerRollsTheBodyOnce()
     {
         LoadRace(RaceModes.ClassicMode);
-        GameObject body = new GameObject("Body");
-        body.transform.SetParent(Ship(0).transform, false);
-        body.AddComponent<BarrelRoll>();
+        GameObject body = Ship(0).transform.Find("VehicleModel").gameObject;
         GameObject trigger = new GameObject("BarrelRollTrigger");
         trigger.AddComponent<BoxCollider>();
 
@@ -170,9 +168,7 @@ public class CarTests : RaceTest
         LoadRace(RaceModes.ClassicMode);
         RunToGreen();
         EngineLoop.Run(3f);
-        GameObject sensor = new GameObject("CrashSensor");
-        sensor.transform.SetParent(Ship(0).transform, false);
-        CrashCaller caller = sensor.AddComponent<CrashCaller>();
+        GameObject sensor = Ship(0).GetComponentInChildren<CrashCaller>().gameObject;
         GameObject wall = new GameObject("Wall");
         wall.tag = "Wall";
         CrashHandler crash = Ship(0).GetComponent<CrashHandler>();
