@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ChartboostSDK;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,15 @@ public abstract class EngineTest : IDisposable
     public void Dispose()
     {
         EngineLoop.Reset();
+    }
+
+    /// <summary>
+    /// The body material of the selected car, on the player's car of a race.
+    /// </summary>
+    protected static Material Body(GameObject userCar)
+    {
+        Car car = CarInfoProvider.Instance.GetCarDetailsById(PlayerPrefsUtility.GetSelectedCarID());
+        return userCar.transform.Find("VehicleModel/Model").gameObject.renderer.sharedMaterials.Single(m => m.name == car._bodyMaterialName);
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -211,7 +210,7 @@ public class GarageTests : GarageTest
         Garage._colorPickerScript.OnColorSelected(Color.red);
         Garage.OnButtonClickTrack2();
         EngineLoop.Run(0.1f);
-        Assert.Equal(Color.red, Body(race).GetColor("_DiffuseColor"));
+        Assert.Equal(Color.red, Body(race.Initializer._userCar).GetColor("_DiffuseColor"));
 
         race.UI.OnPauseMenuQuit();
         EngineLoop.Run(0.1f);
@@ -220,14 +219,7 @@ public class GarageTests : GarageTest
         Assert.Equal(string.Empty, PlayerPrefsUtility.GetBodyColorForCarId(0));
         Garage.OnButtonClickTrack2();
         EngineLoop.Run(0.1f);
-        Assert.Equal(Color.white, Body(race).GetColor("_DiffuseColor"));
-    }
-
-    private static Material Body(RaceScene race)
-    {
-        Car car = CarInfoProvider.Instance.GetCarDetailsById(PlayerPrefsUtility.GetSelectedCarID());
-        Renderer model = race.Initializer._userCar.transform.Find("VehicleModel/Model").gameObject.renderer;
-        return Array.Find(model.sharedMaterials, m => m.name == car._bodyMaterialName);
+        Assert.Equal(Color.white, Body(race.Initializer._userCar).GetColor("_DiffuseColor"));
     }
 
     [Fact]

@@ -18,7 +18,7 @@ public class RaceModeTests : RaceTest
         // Until the countdown ends, the ships stand past checkpoint 3 in the last fifth of the
         // lap, Opponent1 hindmost.
         float[] along = { 490f, 410f, 470f, 450f, 430f };
-        for (int frame = 0; frame < 600 && Ship(1).activeSelf && UI.EliminationLabel.text != "5th Eliminated!"; frame++)
+        for (int frame = 0; frame < 600 && UI.EliminationLabel.text != "5th Eliminated!"; frame++)
         {
             for (int ship = 0; ship <= 4; ship++)
             {

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,8 +19,7 @@ public class RaceTests : RaceTest
         Assert.Equal(car._upgradeInfo[0]._values[2], controller.normalAccelaration);
         Assert.Equal(car._upgradeInfo[1]._values[0], controller.rotationRate);
         Assert.Equal(car._upgradeInfo[3]._values[0], controller.boostAccelaration);
-        Material body = userCar.transform.Find("VehicleModel/Model").gameObject.renderer.sharedMaterials.Single(m => m.name == car._bodyMaterialName);
-        Assert.Equal(Color.red, body.GetColor("_DiffuseColor"));
+        Assert.Equal(Color.red, Body(userCar).GetColor("_DiffuseColor"));
         Assert.Same(userCar.transform, Scene.CameraRig.GetComponent<AutoCam>().target);
 
         Transform[] grid = SingletonBase<TracksInfoProvider>.Instance.getTrackInfo(TrackNumber.Track2)._startPositions.GetComponentsInChildren<Transform>(true);
