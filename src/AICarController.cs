@@ -503,7 +503,7 @@ public class AICarController : MonoBehaviour
         audio.clip = boostSound;
         audio.Play();
 		//reset boost values
-		
+		boostValue = 1f;
         isBoost = true;
         boostInput = false;
         shouldStartBoostTimer = true;

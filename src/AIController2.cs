@@ -213,8 +213,6 @@ public class AIController2 : MonoBehaviour
                     rigidbody.drag = 0f;
                 }
 
-                rigidbody.drag = 1f;
-
                 // Braking passes the negative input straight to the throttle and applies no
                 // forward acceleration. Otherwise the input ramps up 0.1 per step to 1, so from 0
                 // it takes 10 steps.
@@ -343,7 +341,6 @@ public class AIController2 : MonoBehaviour
 
     public void StartBoost()
     {
-        StartCoroutine(BoostBarEmpty());
         isBoost = true;
 		boostInput = false;
         _shouldStartBoostTimer = true;

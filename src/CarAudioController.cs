@@ -27,11 +27,17 @@ public class CarAudioController : MonoBehaviour {
 
     void OnEnable()
     {
+        _carControllerScript = gameObject.GetComponent<CarController>();
+        _carControllerScript._onBoostPressDelegate += new CarController.OnBoostPressEvent(OnBoostPressEvent);
+        _carControllerScript._onBoostReleaseDelegate += new CarController.OnBoostReleaseEvent(OnBoostReleaseEvent);
+        _carControllerScript._onBrakePressDelegate += new CarController.OnBrakePressEvent(OnBrakePressEvent);
+        _carControllerScript._onBrakeReleaseDelegate += new CarController.OnBrakeReleaseEvent(OnBrakeReleaseEvent);
+        _carControllerScript._onBoostFinishDelegate += new CarController.OnBoostFinishEvent(OnBoostFinishEvent);
     }
 
     void OnDisable()
     {
-        // Removes exactly the handlers that Start added, one for one.
+        // Removes exactly the handlers that OnEnable added, one for one.
         _carControllerScript._onBoostPressDelegate -= new CarController.OnBoostPressEvent(OnBoostPressEvent);
         _carControllerScript._onBoostReleaseDelegate -= new CarController.OnBoostReleaseEvent(OnBoostReleaseEvent);
         _carControllerScript._onBrakePressDelegate -= new CarController.OnBrakePressEvent(OnBrakePressEvent);
@@ -41,13 +47,6 @@ public class CarAudioController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        _carControllerScript = gameObject.GetComponent<CarController>();
-        _carControllerScript._onBoostPressDelegate += new CarController.OnBoostPressEvent(OnBoostPressEvent);
-        _carControllerScript._onBoostReleaseDelegate += new CarController.OnBoostReleaseEvent(OnBoostReleaseEvent);
-        _carControllerScript._onBrakePressDelegate += new CarController.OnBrakePressEvent(OnBrakePressEvent);
-        _carControllerScript._onBrakeReleaseDelegate += new CarController.OnBrakeReleaseEvent(OnBrakeReleaseEvent);
-        _carControllerScript._onBoostFinishDelegate += new CarController.OnBoostFinishEvent(OnBoostFinishEvent);
-
         _engineSoundAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
 
         // Doppler is off and rolloff is linear on every source here, so pitch does not shift with
@@ -106,6 +105,7 @@ public class CarAudioController : MonoBehaviour {
 
     void OnBoostFinishEvent()
     {
+        CancelInvoke("SetShouldPlayBoostHoldSound");
         _isBoostBarFinished = true;
         _shouldPlayBoostHoldSound = false;
         _engineSoundAudioSource.enabled = true;

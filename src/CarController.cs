@@ -238,7 +238,9 @@ public class CarController : MonoBehaviour
 
     public void SetPaused(bool isPaused)
     {
-        isUserUsingBoost = isPaused;
+        // Holds the car still while paused; a disabled car (crashed, finished or eliminated) is
+        // already held still and stays so on resume.
+        rigidbody.isKinematic = isPaused || !enabled;
         PauseAllAudioSources(isPaused);
     }
 
@@ -381,7 +383,10 @@ public class CarController : MonoBehaviour
                 
                 foreach (FlareFlickering flare in _flareFlickeringOnBrake)
                 {
-                    flare.enabled = true;
+                    if (flare != null)
+                    {
+                        flare.enabled = true;
+                    }
                 }
             }
             else

@@ -80,6 +80,10 @@ public class CrashHandler : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
+        if (isPaused)
+        {
+            return;
+        }
         if (crashed)
         {
             if (cameraRig.activeSelf)
@@ -191,7 +195,7 @@ public class CrashHandler : MonoBehaviour {
         }
         
         //if the cars has reveresed an  a particular amount, stop the reverse    
-        if(headIndex - 2 == firstIndex)
+        if((headIndex - 2 + PositionPool.Length) % PositionPool.Length == firstIndex)
         {
             StopReverse = true;
             return;
@@ -263,7 +267,7 @@ public class CrashHandler : MonoBehaviour {
             if (ShakeIntensity > 0)
             {
 
-                Camera.main.transform.position = originalCamPos + Random.insideUnitSphere * ShakeIntensity;
+                Camera.main.transform.localPosition = originalCamPos + Random.insideUnitSphere * ShakeIntensity;
                 // Randomising quaternion components directly gives an unnormalised rotation; Unity
                 // normalises it on assignment.
                 Camera.main.transform.rotation = new Quaternion(

@@ -20,7 +20,7 @@ public class FPSDisplay : MonoBehaviour
 		timeleft -= Time.deltaTime;
 		// Time.timeScale/Time.deltaTime gives per-frame FPS scaled by game speed, so a paused game
 		// (timeScale 0) adds 0 and a half-speed game reports half.
-		accum += Time.timeScale/Time.deltaTime;
+		accum += Time.deltaTime > 0 ? Time.timeScale/Time.deltaTime : 0;
 		++frames;
 
 		// Interval ended - update GUI text and start new interval

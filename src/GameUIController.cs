@@ -322,14 +322,14 @@ public class GameUIController : MonoBehaviour {
 		// OnGreenLightAlphaAnimationFinish widens it to 45 and eases the pivot in.
 		cameraPivotPoint.localPosition=new Vector3(cameraPivotPoint.localPosition.x,cameraPivotPoint.localPosition.y,-0.88f);
 		Camera.main.fieldOfView = 35;
-		StartCoroutine(BoostBarFill());
+		StartCoroutine("BoostBarFill");
 
 		cameraShakeScript = GameObject.Find ("Pivot").GetComponent<SmoothRandomMovement>();
 	}
 	
 
-	void FixedUpdate(){
-		//Rotating Pause Camera During Race Pause.
+	void LateUpdate(){
+		//Rotating Pause Camera During Race Pause; frames still run at a time scale of 0.
 		if(isPaused){
 			PauseCamera.transform.RotateAround(UserShip.transform.localPosition,Vector3.up, 0.2f);
 		}
@@ -480,7 +480,7 @@ public class GameUIController : MonoBehaviour {
 	public void onBoost() {
 		GP8UtilityAnalytics.AnalyticsLogEvent("Boost button Pressed");
 
-		StartCoroutine(BoostBarEmpty());
+		StartCoroutine("BoostBarEmpty");
 		carController.onBoost();
 		
 		if (Input.touchCount > 0) {
@@ -501,10 +501,10 @@ public class GameUIController : MonoBehaviour {
 	}
 
 	public void OnBoostRelease() {
-		// StopAllCoroutines ends every coroutine on this component, not just BoostBarEmpty. That
-		// includes TouchCheck and ChangeCameraPivot if they are still running.
-		StopAllCoroutines();
-		StartCoroutine(BoostBarFill());
+		// Only the boost bar's coroutines stop; TouchCheck and ChangeCameraPivot run on.
+		StopCoroutine("BoostBarEmpty");
+		StopCoroutine("BoostBarFill");
+		StartCoroutine("BoostBarFill");
 		carController.OnBoostRelease();
 		tweenForNosSprite.duration = spriteHideDuration;
 		tweenForNosSprite.PlayReverse();

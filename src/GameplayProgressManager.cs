@@ -108,10 +108,9 @@ public class GameplayProgressManager : MonoBehaviour
     void OnCrossedCheckPoint(int _checkpointNum, ShipIndexes _shipIndex, GameObject _ship)
     {
         int shipIndex = (int)_shipIndex;
-        // Reaching the last checkpoint index means the next crossing closes a lap, whichever
-        // checkpoint number is reported. Counting restarts at 1 and the wrong-way reference at 0,
-        // so the lap wrap is not treated as going backwards.
-        if (currentCheckpoint[shipIndex] == checkPoints.Length)
+        // After the last checkpoint, crossing checkpoint 1 closes a lap. Counting restarts at 1
+        // and the wrong-way reference at 0, so the lap wrap is not treated as going backwards.
+        if (currentCheckpoint[shipIndex] == checkPoints.Length && _checkpointNum == 1)
         {
             lapCount[shipIndex]++;
             currentCheckpoint[shipIndex] = 1;
@@ -303,9 +302,8 @@ public class GameplayProgressManager : MonoBehaviour
         {
             Vector3 currentPos = ships[(int)shipIndex].transform.position;
             // Checkpoint numbers start at 1, so the next one sits at the index of the current
-            // number. On the last checkpoint this goes out of range and falls through to a
-            // distance of 0.
-            Vector3 checkpointPos = checkPoints[currentCheckpoint[(int)shipIndex]].position;
+            // number; after the last checkpoint the next is checkpoint 1.
+            Vector3 checkpointPos = checkPoints[currentCheckpoint[(int)shipIndex] % checkPoints.Length].position;
             return Vector3.Distance(currentPos, checkpointPos);
         }
         catch (IndexOutOfRangeException)
@@ -462,15 +460,15 @@ public class GameplayProgressManager : MonoBehaviour
     {
         for (int i = 0; i < checkpointCountForElimination.Length; i++)
         {
-            checkpointCountForElimination[i] = lastHitCheckpoint[i];
+            checkpointCountForElimination[i] = currentCheckpoint[i];
         }
         // This is the same array, not a copy; lapCount itself is never written here.
         int[] lapUpdatedCount = lapCount;
         for (int i = 0; i < checkpointCountForElimination.Length; i++)
         {
-            // Score is laps * 100 + last checkpoint - distance / 1000. For example, lap 2,
-            // checkpoint 7, 350 units to the next checkpoint gives 207 - 0.35 = 206.65. This holds
-            // only while a track has fewer than 100 checkpoints and distances stay under 1000.
+            // Score is laps * 100 + checkpoint reached in order - distance / 1000. For example,
+            // lap 2, checkpoint 7, 350 units to the next checkpoint gives 207 - 0.35 = 206.65. This
+            // holds only while a track has fewer than 100 checkpoints and distances stay under 1000.
             checkpointCountForElimination[i] += lapUpdatedCount[i] * 100;
             checkpointCountForElimination[i] -= (GetShipDistanceToNextCheckpoint((ShipIndexes)i) / 1000f);
         }

@@ -74,8 +74,11 @@ public class RaceSceneInitializer : MonoBehaviour
 				// object needs at least TOTAL_OPPONENTS + 1 child transforms or indexing fails.
 				_userCar.transform.localPosition = _startingPoints [1].position;
 				_userCar.transform.localEulerAngles = _startingPoints [1].localEulerAngles;
-				// Without AI, _opponents stays an array of nulls, and EnableShipPhysics still
-				// loops over _numberOfOpponents entries.
+				// The race UI reads the track's progression, with or without AI.
+				GameObject progressionInfoInstance = Instantiate (Resources.Load ("Prefabs/ProgressionInfo")) as GameObject;
+				progressionInfoInstance.transform.parent = this.transform;
+				Progression progressionGameObject = progressionInfoInstance.GetComponent<Progression> ();
+				// Without AI, _opponents stays an array of nulls, which EnableShipPhysics skips.
 				if (!_shouldIncludeAI) {
 						return;
 				}
@@ -99,9 +102,6 @@ public class RaceSceneInitializer : MonoBehaviour
 						}
 				}
 		
-				GameObject progressionInfoInstance = Instantiate (Resources.Load ("Prefabs/ProgressionInfo")) as GameObject;
-				progressionInfoInstance.transform.parent = this.transform;
-				Progression progressionGameObject = progressionInfoInstance.GetComponent<Progression> ();
 				float[] aiCarAccelaration = progressionGameObject._tracksProgression [Constants.CURRENT_TRACK]._aiCarAcceleration;
 				int index = 0;
 				// Assumes the track's acceleration list has no more entries than there are
@@ -146,7 +146,7 @@ public class RaceSceneInitializer : MonoBehaviour
 		{
 				Debug.Log ("enable physics called");
 				_userCar.rigidbody.isKinematic = false;
-				for (int i = 0; i < _numberOfOpponents; i++) {
+				for (int i = 0; _shouldIncludeAI && i < _numberOfOpponents; i++) {
 						_opponents [i].rigidbody.isKinematic = false;
 				}
 		}

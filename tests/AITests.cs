@@ -30,11 +30,13 @@ public class AITests : RaceTest
         EngineLoop.Run(0.1f);
         Assert.True(Ship(1).rigidbody.angularVelocity.y < 0f);
 
-        ai.StartBoost();
-        Assert.Equal(ai.boostAccelaration, ai.accelaration);
+        ai.onBoost();
+        EngineLoop.Step(0.02f);
         Assert.Same(ai.boostSound, Ship(1).audio.clip);
         Assert.True(Ship(1).audio.isPlaying);
-        EngineLoop.Step(0.02f);
+        EngineLoop.Run(1f);
+        Assert.Equal(ai.boostAccelaration, ai.accelaration);
+        ai.OnBoostRelease();
         Assert.Equal(ai.normalAccelaration, ai.accelaration);
         Assert.Same(ai.normalSound, Ship(1).audio.clip);
     }
@@ -106,6 +108,14 @@ public class AITests : RaceTest
         wall.transform.position = new Vector3(0f, 0.8f, 3f);
         EngineLoop.Step(0.02f);
         Assert.Equal(Constants.AI_BREAK_VALUE, ai.verticalInput);
+
+        // A full bar boosts for about six seconds.
+        EngineLoop.Run(10.5f);
+        ai.onBoost();
+        EngineLoop.Run(4f);
+        Assert.True(ai.particleEffectsBoost.activeSelf);
+        EngineLoop.Run(2.5f);
+        Assert.False(ai.particleEffectsBoost.activeSelf);
     }
 
     [Fact]

@@ -55,6 +55,7 @@ public class CarTests : RaceTest
         EngineLoop.Run(2f);
         ProtectCameraFromWallClip clip = Scene.CameraRig.GetComponent<ProtectCameraFromWallClip>();
         FlareFlickering flare = Ship(0).transform.Find("TailLights/Flare").GetComponent<FlareFlickering>();
+        Car._flareFlickeringOnBrake = new FlareFlickering[] { null, flare };
 
         UI.onBrakePressed();
         EngineLoop.Run(0.5f);

@@ -76,6 +76,7 @@ public class RaceModeTests : RaceTest
         LoadRace(RaceModes.ClassicMode);
         RunToGreen();
         EngineLoop.Run(1f);
+        UI.onBoost();
 
         Input.SetKeyDown(KeyCode.Escape);
         EngineLoop.Step(1f / 60f);
@@ -112,6 +113,10 @@ public class RaceModeTests : RaceTest
         Assert.All(Ship(0).GetComponents<AudioSource>(), source => Assert.Equal(PlayerPrefsUtility.GetSFXVolume(), source.volume));
         EngineLoop.Run(1f);
         Assert.NotEqual(time, UI.TimeLabel.text);
+        UI.onPause();
+        UI.OnPauseMenuResume();
+        EngineLoop.Step(1f / 60f);
+        Assert.True(Ship(0).GetComponent<CarController>().isUserUsingBoost);
     }
 
     [Fact]

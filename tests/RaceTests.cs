@@ -51,6 +51,21 @@ public class RaceTests : RaceTest
     }
 
     [Fact]
+    public void ASceneSetToRaceWithoutOpponentsReleasesThePlayerAtTheGreenLight()
+    {
+        EngineLoop.SceneLoaded += name =>
+        {
+            Scene = RaceScene.Build();
+            Scene.Initializer._shouldIncludeAI = false;
+        };
+        Application.LoadLevel(SingletonBase<TracksInfoProvider>.Instance.getTrackInfo(TrackNumber.Track1)._sceneName);
+        RunToGreen();
+
+        Assert.True(UI.isGameStarted);
+        Assert.False(Ship(0).rigidbody.isKinematic);
+    }
+
+    [Fact]
     public void StartLightsPlayInTurnThenTheGreenLightStartsTheRace()
     {
         LoadRace(RaceModes.ClassicMode);
