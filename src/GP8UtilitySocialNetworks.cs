@@ -265,7 +265,11 @@ public static class GP8UtilitySocialNetworks
         }
         else if (result.Texture != null)
         {
-            textureFromFacebook.mainTexture = result.Texture;
+            // Shown only where a texture widget has been given to show it in.
+            if (textureFromFacebook != null)
+            {
+                textureFromFacebook.mainTexture = result.Texture;
+            }
             Debug.Log("Success Response: texture\n");
         }
         else
@@ -295,8 +299,14 @@ public static class GP8UtilitySocialNetworks
     {
         //Values for id fields
         var rootDictionary = Json.Deserialize(result.Text) as Dictionary<string, object>;
-        // Both fields are cast straight to string. A missing key or a failed parse stops the chain
-        // before anything is saved.
+        // A failed request ends the chain here, before anything is saved.
+        if (rootDictionary == null)
+        {
+            Debug.Log("Error Response:\n" + result.Error);
+            return;
+        }
+        // Both fields are cast straight to string. A missing key stops the chain before anything
+        // is saved.
         string id = (string)rootDictionary["id"];
         string name = (string)rootDictionary["name"];
         //Get only first name, to send the server
@@ -328,9 +338,15 @@ public static class GP8UtilitySocialNetworks
         string friendNameList = string.Empty;
 
         var rootDictionary = Json.Deserialize(result.Text) as Dictionary<string, object>;
-        var dataListFriend = rootDictionary["data"] as List<object>;
+        // A failed request, or one with no "data" array, registers the player with no friends.
+        object data = null;
+        if (rootDictionary != null)
+        {
+            rootDictionary.TryGetValue("data", out data);
+        }
+        var dataListFriend = data as List<object> ?? new List<object>();
 
-        // The response must have a "data" array of objects that each have "id" and "name".
+        // Each object in "data" must have "id" and "name".
         foreach (var dataObject in dataListFriend)
         {
             var dataDictionary = dataObject as Dictionary<string, object>;

@@ -555,11 +555,11 @@ public class GarageSceneController : ScenesBase
 	public void OnButtonClickSettings()
 	{
 		_cameraHandlerScript.enabled = false;
+		GP8UtilityAnalytics.AnalyticsLogEvent ("Settings From " + Constants.CURRENT_GAMESTATE.ToString ());
 		settingsActive();
 		_mainMenu_2.SetActive(false);
 		_topBar.SetActive(true);
 		print ("BackButton1");
-		GP8UtilityAnalytics.AnalyticsLogEvent ("Settings From " + Constants.CURRENT_GAMESTATE.ToString ());
 	}
 
 	public void OnButtonClickBack()
@@ -588,9 +588,8 @@ public class GarageSceneController : ScenesBase
 	{
 		_garageUI.SetActive(false);
 		
-		carPaintUIActive();
-
 		GP8UtilityAnalytics.AnalyticsLogEvent ("CarPaint From " + Constants.CURRENT_GAMESTATE.ToString ());
+		carPaintUIActive();
 	}
 
 	/// <summary>
@@ -633,8 +632,8 @@ public class GarageSceneController : ScenesBase
 		}
 		_garageUI.SetActive(false);
 		_cameraHandlerScript.enabled = false;
-		upgradesActive();
 		GP8UtilityAnalytics.AnalyticsLogEvent ("Upgrades From " + Constants.CURRENT_GAMESTATE.ToString ());
+		upgradesActive();
 	}
 
 	public void OnButtonClickBackFromGarage()

@@ -166,6 +166,11 @@ public class UpgradesUIHandler : MonoBehaviour
 	{
 		TotalCoins = CashFlow.GetTotalCash();
 		
+		// Only the newest car data stays under the panel.
+		if(_carsInfo != null)
+		{
+			Destroy(_carsInfo.gameObject);
+		}
 		GameObject _temp = Instantiate(Resources.Load("Prefabs/CarsInfo")) as GameObject;
 		
 		_temp.transform.parent = transform;
@@ -280,7 +285,7 @@ public class UpgradesUIHandler : MonoBehaviour
 		{			
 			if(TotalFeulCells>=_car._upgradeInfo[1]._feulCells[_handlingCurrentLevel])
 			{				
-				CarInfoProvider.Instance.SetHandlingUpgradeCurrentLevel(_carId, _handlingCurrentLevel);
+				CarInfoProvider.Instance.SetHandlingUpgradeCurrentLevel(_carId, _handlingCurrentLevel + 1);
 				_confirmPurchase[1].SetActive(false);
 				_handlingCurrentLevel+=1;
 				_handlingLevelUI[_handlingCurrentLevel].SetActive(true);
@@ -323,7 +328,7 @@ public class UpgradesUIHandler : MonoBehaviour
 		{
 			if(TotalFeulCells>=_car._upgradeInfo[2]._feulCells[_shieldCurrentLevel])
 			{
-				CarInfoProvider.Instance.SetShieldUpgradeCurrentLevel(_carId, _shieldCurrentLevel);
+				CarInfoProvider.Instance.SetShieldUpgradeCurrentLevel(_carId, _shieldCurrentLevel + 1);
 				_confirmPurchase[2].SetActive(false);
 				_shieldCurrentLevel+=1;
 				NotifyDelegate();
@@ -368,7 +373,7 @@ public class UpgradesUIHandler : MonoBehaviour
 		{			
 			if(TotalFeulCells>=_car._upgradeInfo[0]._feulCells[_topSpeedCurrentLevel])
 			{					
-				CarInfoProvider.Instance.SetTopSpeedUpgradeCurrentLevel(_carId, _topSpeedCurrentLevel);
+				CarInfoProvider.Instance.SetTopSpeedUpgradeCurrentLevel(_carId, _topSpeedCurrentLevel + 1);
 				_confirmPurchase[0].SetActive(false);
 				_topSpeedCurrentLevel+=1;
 				_topSpeedLevelUI[_topSpeedCurrentLevel].SetActive(true);
@@ -412,7 +417,7 @@ public class UpgradesUIHandler : MonoBehaviour
 		{			
 			if(TotalFeulCells>=_car._upgradeInfo[3]._feulCells[_nosCurrentLevel])
 			{									
-				CarInfoProvider.Instance.SetNosUpgradeCurrentLevel(_carId, _nosCurrentLevel);
+				CarInfoProvider.Instance.SetNosUpgradeCurrentLevel(_carId, _nosCurrentLevel + 1);
 				_confirmPurchase[3].SetActive(false);
 				_nosCurrentLevel+=1;
 				_nosLevelUI[_nosCurrentLevel].SetActive(true);

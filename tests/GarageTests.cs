@@ -172,6 +172,20 @@ public class GarageTests : GarageTest
         Upgrades.onCoinNos();
         Assert.True(Garage._popupUI.activeSelf);
         Assert.Equal(0, CarInfoProvider.Instance.GetNosUpgradeCurrentLevel(0));
+
+        // Fuel cells buy the next car's first level of each upgrade, and that level is stored.
+        Garage.OnButtonClickBackUpgrades();
+        Garage.OnButtonClickNext();
+        Garage.OnButtonClickUpgrade();
+        Upgrades.onFuelCellTopSpeed();
+        Upgrades.onFuelCellHandling();
+        Upgrades.onFuelCellShield();
+        Upgrades.onFuelCellNos();
+        Assert.True(Upgrades._topSpeedLevelUI[1].activeSelf);
+        Assert.Equal(1, CarInfoProvider.Instance.GetTopSpeedUpgradeCurrentLevel(1));
+        Assert.Equal(1, CarInfoProvider.Instance.GetHandlingUpgradeCurrentLevel(1));
+        Assert.Equal(1, CarInfoProvider.Instance.GetShieldUpgradeCurrentLevel(1));
+        Assert.Equal(1, CarInfoProvider.Instance.GetNosUpgradeCurrentLevel(1));
     }
 
     [Fact]

@@ -174,6 +174,8 @@ public class ServicesTests : EngineTest
         Assert.Equal("Feed", FB.sent[5][0]);
         FB.graph["/me"] = "{\"id\":\"7\"}";
         Assert.Contains("Success Response:\n{\"id\":\"7\"}", Logged(() => GP8UtilitySocialNetworks.SocialApiCallToGet("/me")));
+        FBResult picture = new FBResult(null, null) { Texture = new Texture2D(1, 1) };
+        Assert.Contains("Success Response: texture", Logged(() => GP8UtilitySocialNetworks.FacebookCallback(picture)));
         GP8UtilitySocialNetworks.SocialDeepLink();
         Assert.Equal("GetDeepLink", FB.sent[7][0]);
         GP8UtilitySocialNetworks.SocialLogEvent("Race", "Track", "Track1", 3f);
