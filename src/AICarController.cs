@@ -316,7 +316,7 @@ public class AICarController : MonoBehaviour
 		// Steer grows as the wall nears: d = 2 gives -0.7 * 2.5 = -1.75, d = 5 gives -0.7.
 		if(rightHitDistance < 3f+extraThresholdInRaycasting && rightHitDistance > 0f)
 		{
-			horizontalInput = -0.7f*(5/(float)rightHitDistance);
+			horizontalInput = -0.7f*(5/rightHitDistance);
 			if(frontHitDistance < 5f+extraThresholdInRaycasting && frontHitDistance > 0f)
 			{
 				// A wall also close ahead makes the turn five times faster until the next raycast
@@ -327,7 +327,7 @@ public class AICarController : MonoBehaviour
 		}
 		if(leftHitDistance < 3f+extraThresholdInRaycasting && leftHitDistance > 0f)
 		{
-			horizontalInput = 0.7f*(5/(float)leftHitDistance);
+			horizontalInput = 0.7f*(5/leftHitDistance);
 			if(frontHitDistance < 5f+extraThresholdInRaycasting && frontHitDistance > 0f)
 			{
 				rotationRateMult = 5f;

@@ -47,7 +47,7 @@ public class CarAudioController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        _engineSoundAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+        _engineSoundAudioSource = gameObject.AddComponent<AudioSource>();
 
         // Doppler is off and rolloff is linear on every source here, so pitch does not shift with
         // relative speed.
@@ -59,7 +59,7 @@ public class CarAudioController : MonoBehaviour {
         _engineSoundAudioSource.clip = _engineSound;
         _engineSoundAudioSource.Play();
 
-        _boostSoundAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+        _boostSoundAudioSource = gameObject.AddComponent<AudioSource>();
 
         _boostSoundAudioSource.priority = 140;
         _boostSoundAudioSource.loop = false;
@@ -69,7 +69,7 @@ public class CarAudioController : MonoBehaviour {
         _boostSoundAudioSource.dopplerLevel = 0.0f;
         _boostSoundAudioSource.rolloffMode = AudioRolloffMode.Linear;
 
-        _brakeSoundAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+        _brakeSoundAudioSource = gameObject.AddComponent<AudioSource>();
 
         _brakeSoundAudioSource.priority = 140;
         _brakeSoundAudioSource.loop = false;
@@ -77,7 +77,7 @@ public class CarAudioController : MonoBehaviour {
         _brakeSoundAudioSource.dopplerLevel = 0.0f;
         _brakeSoundAudioSource.rolloffMode = AudioRolloffMode.Linear;
 
-        _collisionSoundAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+        _collisionSoundAudioSource = gameObject.AddComponent<AudioSource>();
 
         // A higher number means lower priority, so collision sounds are dropped before engine,
         // boost or brake when voices run out.

@@ -152,8 +152,8 @@ public class CarController : MonoBehaviour
 
         // Each effect object needs a child named "Afterburner". These children are hidden and only
         // serve as target values for the live afterburner.
-        GameObject normal = (GameObject) particleEffectsNormal.transform.FindChild("Afterburner").gameObject;
-        GameObject boost = (GameObject)particleEffectsBoost.transform.FindChild("Afterburner").gameObject;
+        GameObject normal = particleEffectsNormal.transform.FindChild("Afterburner").gameObject;
+        GameObject boost = particleEffectsBoost.transform.FindChild("Afterburner").gameObject;
 
         _afterBurnerNormal = normal.GetComponent<ParticleSystem>();
         _afterBurnerBoost = boost.GetComponent<ParticleSystem>();

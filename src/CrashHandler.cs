@@ -235,7 +235,7 @@ public class CrashHandler : MonoBehaviour {
             StartCoroutine(Shake(0.6f, 0.02f, 1.0f));
             lerpOldPos = gameObject.transform.position;
             lerpOldRot = gameObject.transform.rotation.eulerAngles;
-            GameObject instance = (GameObject)Instantiate(EmpHandler, gameObject.transform.position, Quaternion.identity);
+            Instantiate(EmpHandler, gameObject.transform.position, Quaternion.identity);
             OtherEffect.SetActive(false);
             BoostEffect.SetActive(false);
             CrashTrails.SetActive(true);

@@ -411,7 +411,7 @@ public class GameplayProgressManager : MonoBehaviour
 
     void RespawnShip(ShipIndexes shipIndex)
     {
-        if ((int)shipIndex == (int)ShipIndexes.UserShip)
+        if (shipIndex == ShipIndexes.UserShip)
         {
             Debug.Log("UserShip Respawned");
         }
@@ -462,14 +462,12 @@ public class GameplayProgressManager : MonoBehaviour
         {
             checkpointCountForElimination[i] = currentCheckpoint[i];
         }
-        // This is the same array, not a copy; lapCount itself is never written here.
-        int[] lapUpdatedCount = lapCount;
         for (int i = 0; i < checkpointCountForElimination.Length; i++)
         {
             // Score is laps * 100 + checkpoint reached in order - distance / 1000. For example,
             // lap 2, checkpoint 7, 350 units to the next checkpoint gives 207 - 0.35 = 206.65. This
             // holds only while a track has fewer than 100 checkpoints and distances stay under 1000.
-            checkpointCountForElimination[i] += lapUpdatedCount[i] * 100;
+            checkpointCountForElimination[i] += lapCount[i] * 100;
             checkpointCountForElimination[i] -= (GetShipDistanceToNextCheckpoint((ShipIndexes)i) / 1000f);
         }
         Dictionary<string, float> shipPosDict = new Dictionary<string, float>();

@@ -115,7 +115,6 @@ public class GarageSceneController : ScenesBase
 
 	void Start()
 	{
-		int temp = PlayerPrefsUtility.GetInt("RaceUnlocked");
 		CheckForProgression();
 		LabelTotalCoins.text = CashFlow.GetFormattedTotalCash ();
 

@@ -64,9 +64,8 @@ public class RaceSceneInitializer : MonoBehaviour
 				// _startingPointsParent.
 				GetSelectedTrack ();
 		
-				// This array is discarded on the next line; GetComponentsInChildren includes the
-				// parent's own Transform at index 0, so grid slots start at index 1.
-				_startingPoints = new Transform[_numberOfOpponents + 1];
+				// GetComponentsInChildren includes the parent's own Transform at index 0, so grid
+				// slots start at index 1.
 				_startingPoints = _startingPointsParent.transform.GetComponentsInChildren<Transform> ();
 				Debug.Log ("lenght :" + _startingPoints.Length);
 				_opponents = new GameObject[_numberOfOpponents];

@@ -63,8 +63,7 @@ public class UIInApp : MonoBehaviour
 
 	public string GetFormattedTotalCash(int value)
 	{
-		int _cashAmount = value;
-		return string.Format("{0:n0}", _cashAmount);
+		return string.Format("{0:n0}", value);
 	}	
 		
 	public void onPlatinumPack()
@@ -143,7 +142,7 @@ public class UIInApp : MonoBehaviour
         int delay = 15;
         // Integer division drops the remainder: 0 to 100 over 15 steps gives 6 per step, and the
         // last step shows 84, not 100.
-        int differencePerDelay = ((int)_newCashAmount-_oldCashAmount) / delay;
+        int differencePerDelay = (_newCashAmount-_oldCashAmount) / delay;
         
         for(int i = 0; i < delay ; i++)
         {
