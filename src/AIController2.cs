@@ -80,12 +80,12 @@ public class AIController2 : MonoBehaviour
     void Start()
     {
         _constantForceComponent = gameObject.GetComponent<ConstantForce>();
-        cameraFovValues[0] = 82f;
-        cameraFovValues[1] = 114f;
-        cameraFovValues[2] = 45f;
-        closestCameraDistances[0] = 0.68f;
-        closestCameraDistances[1] = -0.2f;
-        closestCameraDistances[2] = 2f;
+        cameraFovValues[(int)CarStatus.Normal] = 82f;
+        cameraFovValues[(int)CarStatus.Boost] = 114f;
+        cameraFovValues[(int)CarStatus.Brake] = 45f;
+        closestCameraDistances[(int)CarStatus.Normal] = 0.68f;
+        closestCameraDistances[(int)CarStatus.Boost] = -0.2f;
+        closestCameraDistances[(int)CarStatus.Brake] = 2f;
         _accelaration = normalAccelaration;
 
         StartCoroutine(BoostBarFill());	

@@ -166,13 +166,13 @@ public class CarController : MonoBehaviour
 
         // Boost widens the view to 90 and lets the camera come closer (0.4). Brake keeps 45 but
         // holds it farther out (1.4).
-        cameraFovValues[0] = 45f;
-        cameraFovValues[1] = 90f;
-        cameraFovValues[2] = 45f;
+        cameraFovValues[(int)CarStatus.Normal] = 45f;
+        cameraFovValues[(int)CarStatus.Boost] = 90f;
+        cameraFovValues[(int)CarStatus.Brake] = 45f;
 
-        closestCameraDistances[0] = 0.8f;
-        closestCameraDistances[1] = 0.4f;
-        closestCameraDistances[2] = 1.4f;
+        closestCameraDistances[(int)CarStatus.Normal] = 0.8f;
+        closestCameraDistances[(int)CarStatus.Boost] = 0.4f;
+        closestCameraDistances[(int)CarStatus.Brake] = 1.4f;
         accelaration = normalAccelaration;
         Application.targetFrameRate = 90;
 

@@ -54,7 +54,7 @@ public class CrashHandler : MonoBehaviour {
     void Start () {
         // Fills every slot up front so StorePosition and ReverseCar can write and read any index
         // without null checks.
-        for (int i = 0; i < 150; i++)
+        for (int i = 0; i < PositionPool.Length; i++)
         {
             PositionPool[i] = new PositionHolder();
         }

@@ -74,11 +74,10 @@ public class GameplayProgressManager : MonoBehaviour
         }
 
         userCurrentPosition = 1;
-        // Sized for the user plus four opponents. This must stay in step with
-        // Constants.TOTAL_OPPONENTS, or indexing goes out of range.
-        currentCheckpoint = new int[5];
-        lastHitCheckpoint = new int[5];
-        checkpointCountForElimination = new float[5];
+        // Sized for the user plus the opponents.
+        currentCheckpoint = new int[Constants.TOTAL_OPPONENTS + 1];
+        lastHitCheckpoint = new int[Constants.TOTAL_OPPONENTS + 1];
+        checkpointCountForElimination = new float[Constants.TOTAL_OPPONENTS + 1];
         // Laps start at 1, so finishing means lapCount exceeds totalLaps.
         lapCount = new int[] { 1, 1, 1, 1, 1 };
         eliminatedShipsList = new ArrayList();

@@ -14,12 +14,11 @@ public class ScriptCameraMovement : MonoBehaviour
     public UITexture textureBlackLayer;
 
     /// <summary>
-    /// counter indexes the GameConstants camera tables, which need at least cameraMovementCounts
-    /// entries.
+    /// counter indexes the GameConstants camera tables, one entry per move.
     /// </summary>
     CameraParameters objectCameraParams;
     int counter;
-    int cameraMovementCounts = 4;
+    int cameraMovementCounts = GameConstants.CAMERA_MOVEMENT_TIME.Length;
     bool screenTap;
     void Start()
     {

@@ -87,9 +87,8 @@ public class SettingsController : MonoBehaviour {
 
     public void getSettingsControlValues()
     {
-        // Acceleration type 0 shows ControlA as selected, matching the layout onSettingsControlA
-        // sets for AutoAcceleration.
-        if ((int)PlayerPrefsUtility.GetAccelarationType() == 0)
+        // AutoAcceleration shows ControlA as selected, matching the layout onSettingsControlA sets.
+        if (PlayerPrefsUtility.GetAccelarationType() == AccelerationType.AutoAcceleration)
         {
             this.ControlA.SetActive(false);
             this.ControlB.SetActive(true);

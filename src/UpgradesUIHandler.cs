@@ -206,15 +206,15 @@ public class UpgradesUIHandler : MonoBehaviour
 	
 	public void onHandlingButton()
 	{
-		// Levels run 0 to 3, so a stat takes at most three purchases. Index 1 is handling in
-		// _confirmPurchase, _upgradesButtons and _upgradeInfo; 0 is top speed, 2 shield and 3
-		// nitro.
+		// Levels run 0 to 3, so a stat takes at most three purchases. _confirmPurchase and
+		// _upgradesButtons follow the UpgradeType order: 0 is top speed, 1 handling, 2 shield and
+		// 3 nitro.
 		if(_handlingCurrentLevel < 3)
 		{
 			_confirmPurchase[1].SetActive(true);
 			_upgradesButtons[1].SetActive(false);
 		}	
-		_handlingPrice.text = _car._upgradeInfo[1]._coins[_handlingCurrentLevel].ToString();
+		_handlingPrice.text = _car._upgradeInfo[(int)UpgradeType.Handling]._coins[_handlingCurrentLevel].ToString();
 	}
 		
 	public void onShieldButton()
@@ -224,7 +224,7 @@ public class UpgradesUIHandler : MonoBehaviour
 				_confirmPurchase[2].SetActive(true);
 				_upgradesButtons[2].SetActive(false);
 			}	
-		_shieldPrice.text = _car._upgradeInfo[2]._coins[_shieldCurrentLevel].ToString();
+		_shieldPrice.text = _car._upgradeInfo[(int)UpgradeType.Shield]._coins[_shieldCurrentLevel].ToString();
 	}
 	
 	public void onTopSpeedButton()
@@ -234,7 +234,7 @@ public class UpgradesUIHandler : MonoBehaviour
 				_upgradesButtons[0].SetActive(false);
 				_confirmPurchase[0].SetActive(true);							
 			}	
-		_topSpeedPrice.text = _car._upgradeInfo[0]._coins[_topSpeedCurrentLevel].ToString();
+		_topSpeedPrice.text = _car._upgradeInfo[(int)UpgradeType.TopSpeed]._coins[_topSpeedCurrentLevel].ToString();
 	}
 	
 	public void onNosButton()
@@ -244,18 +244,18 @@ public class UpgradesUIHandler : MonoBehaviour
 				_confirmPurchase[3].SetActive(true);
 				_upgradesButtons[3].SetActive(false);
 			}	
-		_nosPrice.text = _car._upgradeInfo[3]._coins[_nosCurrentLevel].ToString();
+		_nosPrice.text = _car._upgradeInfo[(int)UpgradeType.Nos]._coins[_nosCurrentLevel].ToString();
 	}
 	
 	public void onCoinHandling()
 	{
 		if(_handlingCurrentLevel<3)
 		{	
-			if(TotalCoins>=_car._upgradeInfo[1]._coins[_handlingCurrentLevel])
+			if(TotalCoins>=_car._upgradeInfo[(int)UpgradeType.Handling]._coins[_handlingCurrentLevel])
 			{
 				// The cached total is read back from CashFlow after the deduction so the next
 				// check uses the stored amount.
-				CashFlow.DeductCashFromTotal(_car._upgradeInfo[1]._coins[_handlingCurrentLevel]);
+				CashFlow.DeductCashFromTotal(_car._upgradeInfo[(int)UpgradeType.Handling]._coins[_handlingCurrentLevel]);
 				TotalCoins = CashFlow.GetTotalCash();
 				// The level is raised before the indicator is shown, so the indicator for the
 				// newly bought level lights up.
@@ -283,7 +283,7 @@ public class UpgradesUIHandler : MonoBehaviour
 	{
 		if(_handlingCurrentLevel<3)
 		{			
-			if(TotalFeulCells>=_car._upgradeInfo[1]._feulCells[_handlingCurrentLevel])
+			if(TotalFeulCells>=_car._upgradeInfo[(int)UpgradeType.Handling]._feulCells[_handlingCurrentLevel])
 			{				
 				CarInfoProvider.Instance.SetHandlingUpgradeCurrentLevel(_carId, _handlingCurrentLevel + 1);
 				_confirmPurchase[1].SetActive(false);
@@ -304,9 +304,9 @@ public class UpgradesUIHandler : MonoBehaviour
 	{
 		if(_shieldCurrentLevel<3)
 		{
-			if(TotalCoins>=_car._upgradeInfo[2]._coins[_shieldCurrentLevel])
+			if(TotalCoins>=_car._upgradeInfo[(int)UpgradeType.Shield]._coins[_shieldCurrentLevel])
 			{
-				CashFlow.DeductCashFromTotal(_car._upgradeInfo[2]._coins[_shieldCurrentLevel]);
+				CashFlow.DeductCashFromTotal(_car._upgradeInfo[(int)UpgradeType.Shield]._coins[_shieldCurrentLevel]);
 				TotalCoins = CashFlow.GetTotalCash();
 				_shieldCurrentLevel+=1;
 				CarInfoProvider.Instance.SetShieldUpgradeCurrentLevel(_carId, _shieldCurrentLevel);
@@ -326,7 +326,7 @@ public class UpgradesUIHandler : MonoBehaviour
 	{
 		if(_shieldCurrentLevel<3)
 		{
-			if(TotalFeulCells>=_car._upgradeInfo[2]._feulCells[_shieldCurrentLevel])
+			if(TotalFeulCells>=_car._upgradeInfo[(int)UpgradeType.Shield]._feulCells[_shieldCurrentLevel])
 			{
 				CarInfoProvider.Instance.SetShieldUpgradeCurrentLevel(_carId, _shieldCurrentLevel + 1);
 				_confirmPurchase[2].SetActive(false);
@@ -345,9 +345,9 @@ public class UpgradesUIHandler : MonoBehaviour
 	{
 		if(_topSpeedCurrentLevel<3)
 		{
-			if(TotalCoins>=_car._upgradeInfo[0]._coins[_topSpeedCurrentLevel])
+			if(TotalCoins>=_car._upgradeInfo[(int)UpgradeType.TopSpeed]._coins[_topSpeedCurrentLevel])
 			{
-				CashFlow.DeductCashFromTotal(_car._upgradeInfo[0]._coins[_topSpeedCurrentLevel]);
+				CashFlow.DeductCashFromTotal(_car._upgradeInfo[(int)UpgradeType.TopSpeed]._coins[_topSpeedCurrentLevel]);
 				TotalCoins = CashFlow.GetTotalCash();
 				
 				_topSpeedCurrentLevel+=1;
@@ -371,7 +371,7 @@ public class UpgradesUIHandler : MonoBehaviour
 	{
 		if(_topSpeedCurrentLevel<3)
 		{			
-			if(TotalFeulCells>=_car._upgradeInfo[0]._feulCells[_topSpeedCurrentLevel])
+			if(TotalFeulCells>=_car._upgradeInfo[(int)UpgradeType.TopSpeed]._feulCells[_topSpeedCurrentLevel])
 			{					
 				CarInfoProvider.Instance.SetTopSpeedUpgradeCurrentLevel(_carId, _topSpeedCurrentLevel + 1);
 				_confirmPurchase[0].SetActive(false);
@@ -391,9 +391,9 @@ public class UpgradesUIHandler : MonoBehaviour
 	{
 		if(_nosCurrentLevel<3)
 		{
-			if(TotalCoins>=_car._upgradeInfo[3]._coins[_nosCurrentLevel])
+			if(TotalCoins>=_car._upgradeInfo[(int)UpgradeType.Nos]._coins[_nosCurrentLevel])
 			{
-				CashFlow.DeductCashFromTotal(_car._upgradeInfo[3]._coins[_nosCurrentLevel]);
+				CashFlow.DeductCashFromTotal(_car._upgradeInfo[(int)UpgradeType.Nos]._coins[_nosCurrentLevel]);
 				TotalCoins = CashFlow.GetTotalCash();
 				_nosCurrentLevel+=1;
 				_nosLevelUI[_nosCurrentLevel].SetActive(true);
@@ -415,7 +415,7 @@ public class UpgradesUIHandler : MonoBehaviour
 	{
 		if(_nosCurrentLevel<3)
 		{			
-			if(TotalFeulCells>=_car._upgradeInfo[3]._feulCells[_nosCurrentLevel])
+			if(TotalFeulCells>=_car._upgradeInfo[(int)UpgradeType.Nos]._feulCells[_nosCurrentLevel])
 			{									
 				CarInfoProvider.Instance.SetNosUpgradeCurrentLevel(_carId, _nosCurrentLevel + 1);
 				_confirmPurchase[3].SetActive(false);
