@@ -527,7 +527,7 @@ public class AICarController : MonoBehaviour
         rigidbody.drag = (brake) ? (originalDrag + drag) * airBrakesEffect : originalDrag;
     }
 
-    void CaluclateAerodynamicEffect()
+    void CalculateAerodynamicEffect()
     {
         if (rigidbody.velocity.magnitude > 0)
         {

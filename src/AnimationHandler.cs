@@ -9,7 +9,7 @@ public class AnimationHandler : MonoBehaviour {
 	AnimationCurve Animcurve;
 	
 	Vector3 initialScale;
-	float ElaspedTime;
+	float ElapsedTime;
 	float scaleAmount;
 
 	public float ScaleFactor = 5f;
@@ -20,7 +20,7 @@ public class AnimationHandler : MonoBehaviour {
 
 	void Update () {
 
-		if(ElaspedTime > TimeToRun)
+		if(ElapsedTime > TimeToRun)
 		{
 			Destroy(gameObject);
 		}
@@ -28,9 +28,9 @@ public class AnimationHandler : MonoBehaviour {
 		{
 			// The curve is sampled in seconds. For example, a curve value of 1, TimeToRun 2 and
 			// ScaleFactor 5 add 2.5 to every axis.
-			float scaleAmount = (Animcurve.Evaluate(ElaspedTime) / TimeToRun) * ScaleFactor;
+			float scaleAmount = (Animcurve.Evaluate(ElapsedTime) / TimeToRun) * ScaleFactor;
 			gameObject.transform.localScale = new Vector3(initialScale.x + scaleAmount, initialScale.y + scaleAmount, initialScale.z + scaleAmount);
 		}
-		ElaspedTime += Time.deltaTime;
+		ElapsedTime += Time.deltaTime;
 	}
 }

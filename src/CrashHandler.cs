@@ -24,7 +24,7 @@ public class CrashHandler : MonoBehaviour {
     [HideInInspector] 
     public bool crashed = false; //Boolean used by CarController
 
-    private float elaspedTimeSincePostionStore = 0.0f;
+    private float elapsedTimeSincePositionStore = 0.0f;
     private string cameraRigGameObjectName = "Multipurpose Camera Rig";
     private GameObject cameraRig; //For disabling the other camera
     private AutoCam _cameraMoveScript; //For disabling the other camera
@@ -36,7 +36,7 @@ public class CrashHandler : MonoBehaviour {
 
     #region Crash Implementation
     // The time effect of the reverse effect
-    private float TimeScalingForRervse = 0.0f;
+    private float TimeScalingForReverse = 0.0f;
     // Last and First Positions to lerp between 
     private Vector3 lerpOldPos;
     private Vector3 lerpOldRot;
@@ -96,13 +96,13 @@ public class CrashHandler : MonoBehaviour {
             }
             // While crashed this timer measures crash time instead of the gap between stored
             // samples: 0 to 1.5 s shake, 1.5 to 3.5 s rewind, past 4 s control returns.
-            elaspedTimeSincePostionStore += Time.deltaTime;
-            if (elaspedTimeSincePostionStore > 4.0f)
+            elapsedTimeSincePositionStore += Time.deltaTime;
+            if (elapsedTimeSincePositionStore > 4.0f)
             {
                 UnCrashCar();
                 return;
             }
-            else if (elaspedTimeSincePostionStore > TimeForAnimation && elaspedTimeSincePostionStore < 3.5f && StopReverse == false)
+            else if (elapsedTimeSincePositionStore > TimeForAnimation && elapsedTimeSincePositionStore < 3.5f && StopReverse == false)
             {
                 if (!_cameraMoveScript.enabled)
                     _cameraMoveScript.enabled = true;
@@ -124,11 +124,11 @@ public class CrashHandler : MonoBehaviour {
 
             // Samples are only recorded while not crashed, so the rewind replays pre-crash
             // positions.
-            elaspedTimeSincePostionStore += Time.deltaTime;
-            if (elaspedTimeSincePostionStore > 0.01f)
+            elapsedTimeSincePositionStore += Time.deltaTime;
+            if (elapsedTimeSincePositionStore > 0.01f)
             {
                 StorePosition(transform.position, transform.rotation.eulerAngles);
-                elaspedTimeSincePostionStore = 0.0f;
+                elapsedTimeSincePositionStore = 0.0f;
             }
         }
     
@@ -157,7 +157,7 @@ public class CrashHandler : MonoBehaviour {
         
 
         // Progress reaches 1 after about 0.01 s, so each step back takes roughly one frame.
-        TimeScalingForRervse += Time.deltaTime / 0.010f;
+        TimeScalingForReverse += Time.deltaTime / 0.010f;
         //For interpolating between 2 positions
         Vector3 TempPosition = new Vector3(0,0,0);
         // z is never interpolated, so the rewound car keeps a fixed roll of 5 degrees.
@@ -171,16 +171,16 @@ public class CrashHandler : MonoBehaviour {
             PrevIndex = PositionPool.Length-1;
         }
         //Interpolation for position
-        TempPosition = Vector3.Lerp(lerpOldPos, PositionPool[PrevIndex].Position, TimeScalingForRervse);
+        TempPosition = Vector3.Lerp(lerpOldPos, PositionPool[PrevIndex].Position, TimeScalingForReverse);
         gameObject.transform.position = TempPosition;
 
         //Interpolation for the Rotation of the Vehicle.
-        TempRotation.x = Mathf.Lerp(lerpOldRot.x, PositionPool[PrevIndex].Rotation.x, TimeScalingForRervse);
-        TempRotation.y = Mathf.Lerp(lerpOldRot.y, PositionPool[PrevIndex].Rotation.y, TimeScalingForRervse);
+        TempRotation.x = Mathf.Lerp(lerpOldRot.x, PositionPool[PrevIndex].Rotation.x, TimeScalingForReverse);
+        TempRotation.y = Mathf.Lerp(lerpOldRot.y, PositionPool[PrevIndex].Rotation.y, TimeScalingForReverse);
         gameObject.transform.rotation = Quaternion.Euler(TempRotation);
         // Stepping at 0.9 rather than 1 moves on before the lerp fully lands, starting the next
         // step from the actual transform.
-        if (TimeScalingForRervse >= 0.9f)
+        if (TimeScalingForReverse >= 0.9f)
         {
             headIndex  -=  1;
             
@@ -189,7 +189,7 @@ public class CrashHandler : MonoBehaviour {
             // corrects it.
             headIndex = headIndex % PositionPool.Length;
             
-            TimeScalingForRervse = 0.0f;
+            TimeScalingForReverse = 0.0f;
             lerpOldPos = gameObject.transform.position;
             lerpOldRot = gameObject.transform.rotation.eulerAngles;
         }
@@ -203,8 +203,8 @@ public class CrashHandler : MonoBehaviour {
     }
     void UnCrashCar()
     {
-        elaspedTimeSincePostionStore = 0.0f;
-        TimeScalingForRervse = 0.0f;
+        elapsedTimeSincePositionStore = 0.0f;
+        TimeScalingForReverse = 0.0f;
         crashed = false;
         // Undoes every change CrashCar made, re-enabling physics, scripts and solid colliders.
         rigidbody.isKinematic = false;
@@ -230,7 +230,7 @@ public class CrashHandler : MonoBehaviour {
             carScript.enabled = false;
             // Kinematic so physics cannot fight the scripted rewind.
             rigidbody.isKinematic = true;
-            elaspedTimeSincePostionStore = 0.0f;
+            elapsedTimeSincePositionStore = 0.0f;
             _cameraMoveScript.enabled = false;
             StartCoroutine(Shake(0.6f, 0.02f, 1.0f));
             lerpOldPos = gameObject.transform.position;
@@ -258,7 +258,7 @@ public class CrashHandler : MonoBehaviour {
        
         float elapsed = 0f;
         Vector3 originalCamPos = Camera.main.transform.localPosition;
-        Quaternion oringinalCamRot = Camera.main.transform.rotation;
+        Quaternion originalCamRot = Camera.main.transform.rotation;
 
         while (elapsed < duration)
         {
@@ -271,10 +271,10 @@ public class CrashHandler : MonoBehaviour {
                 // Randomising quaternion components directly gives an unnormalised rotation; Unity
                 // normalises it on assignment.
                 Camera.main.transform.rotation = new Quaternion(
-                oringinalCamRot.x + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f,
-                oringinalCamRot.y + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f,
-                oringinalCamRot.z + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f,
-                oringinalCamRot.w + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f);
+                originalCamRot.x + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f,
+                originalCamRot.y + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f,
+                originalCamRot.z + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f,
+                originalCamRot.w + Random.Range(-ShakeIntensity, ShakeIntensity) * .2f);
                 // Intensity falls by the decay each frame, e.g. 0.6 with 0.02 reaches zero after
                 // 30 frames, after which only the bank applies.
                 ShakeIntensity -= ShakeDecay;
@@ -293,7 +293,7 @@ public class CrashHandler : MonoBehaviour {
 
         // Restores the camera captured at start so the shake leaves no lasting offset.
         Camera.main.transform.localPosition = originalCamPos;
-        Camera.main.transform.rotation = oringinalCamRot;
+        Camera.main.transform.rotation = originalCamRot;
     }
 
     //Function to store past positions and rotations in a ring buffer

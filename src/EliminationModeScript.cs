@@ -19,7 +19,7 @@ public class EliminationModeScript : MonoBehaviour
     private ShipIndexes shipIndex;
     private List<KeyValuePair<string, float>> finalEliminationList;
 
-    #region 	MonoBehavioiur implementation section
+    #region 	MonoBehaviour implementation section
 
     private void OnEnable()
     {

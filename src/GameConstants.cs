@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public static class GameConstants
 {
-	public static readonly Vector3[] CAMERA_POSITIONS_STATRT =
+	public static readonly Vector3[] CAMERA_POSITIONS_START =
 	{
 		new Vector3(-20f, 6f, -30f), new Vector3(20f, 4f, 10f), new Vector3(0f, 12f, 30f), new Vector3(-8f, 3f, -12f)
 	};

@@ -622,7 +622,7 @@ public class GameplayProgressManager : MonoBehaviour
 
     void SetupFinishLine()
     {
-        int currentTrackNumberForLeadreboard = ResourceUtility.GetSelectedTrackNumberForLeaderboards();
+        int currentTrackNumberForLeaderboard = ResourceUtility.GetSelectedTrackNumberForLeaderboards();
         SingletonBase<TracksInfoProvider>.Instance.getTrackInfo(Constants.SELECTED_TRACK)._finishLine.SetActive(true);
     }
 

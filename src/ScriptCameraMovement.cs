@@ -32,7 +32,7 @@ public class ScriptCameraMovement : MonoBehaviour
         // values.
         objectCameraParams = new CameraParameters
             (
-                GameConstants.CAMERA_POSITIONS_STATRT[counter],
+                GameConstants.CAMERA_POSITIONS_START[counter],
                 GameConstants.CAMERA_POSITIONS_END[counter],
                 GameConstants.CAMERA_ANGLES_START[counter],
                 GameConstants.CAMERA_ANGLES_END[counter],
@@ -49,7 +49,7 @@ public class ScriptCameraMovement : MonoBehaviour
         {
             objectCameraParams.SetParameters
                 (
-                    GameConstants.CAMERA_POSITIONS_STATRT[counter],
+                    GameConstants.CAMERA_POSITIONS_START[counter],
                     GameConstants.CAMERA_POSITIONS_END[counter],
                     GameConstants.CAMERA_ANGLES_START[counter],
                     GameConstants.CAMERA_ANGLES_END[counter],

@@ -52,7 +52,7 @@ public class SettingsController : MonoBehaviour {
          this._sfxSlider.value = PlayerPrefsUtility.GetSFXVolume();
         this._sensitivitySlider.value = PlayerPrefsUtility.GetSteeringSensivity();
 
-        this.StartCoroutine("CheckForSocialButtonUdpate");
+        this.StartCoroutine("CheckForSocialButtonUpdate");
     }
 
     public void OnSliderValueChangeBackgroundMusic()
@@ -190,7 +190,7 @@ public class SettingsController : MonoBehaviour {
 
     }
 
-    IEnumerator CheckForSocialButtonUdpate()
+    IEnumerator CheckForSocialButtonUpdate()
     {
         // Runs for the life of this component, resyncing the buttons every 2 seconds while the
         // settings container is active, so a login state changed elsewhere is picked up.

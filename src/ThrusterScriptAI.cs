@@ -37,8 +37,8 @@ public class ThrusterScriptAI : MonoBehaviour
                 Vector3 appliedImpactForce;
 
                 //Reaction force of floor
-                float localizedStrengh = 1f - (hit.distance / thrusterDistance);
-                appliedImpactForce = transform.up * thrusterStrength * localizedStrengh;
+                float localizedStrength = 1f - (hit.distance / thrusterDistance);
+                appliedImpactForce = transform.up * thrusterStrength * localizedStrength;
                 appliedImpactForce = appliedImpactForce * Time.deltaTime * rigidbody.mass;
                 Debug.DrawLine(thruster.position, hit.point);
 

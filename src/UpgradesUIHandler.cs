@@ -44,7 +44,7 @@ public class UpgradesUIHandler : MonoBehaviour
 	
 	Car _car;
 	
-	Car[] _carss;
+	Car[] _cars;
 	
 	int _topSpeedCurrentLevel;
 	int _handlingCurrentLevel;

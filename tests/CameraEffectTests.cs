@@ -20,7 +20,7 @@ public class CameraEffectTests : EngineTest
         Assert.False(intro.mainCameraObject.activeSelf);
         Assert.True(intro.ship.rigidbody.isKinematic);
         EngineLoop.Run(1.5f);
-        Vector3 halfway = Vector3.Lerp(GameConstants.CAMERA_POSITIONS_STATRT[0], GameConstants.CAMERA_POSITIONS_END[0], 1.5f / GameConstants.CAMERA_MOVEMENT_TIME[0]);
+        Vector3 halfway = Vector3.Lerp(GameConstants.CAMERA_POSITIONS_START[0], GameConstants.CAMERA_POSITIONS_END[0], 1.5f / GameConstants.CAMERA_MOVEMENT_TIME[0]);
         Assert.True(Vector3.Distance(halfway, intro.transform.localPosition) < 0.5f);
 
         Input.SetMouseButtonDown(0);
