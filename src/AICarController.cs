@@ -310,8 +310,8 @@ public class AICarController : MonoBehaviour
 		}
 			
 		//calculate raycast of field on the basis of left hit distance and right Hit distance
-		float temp = leftHitDistance - rightHitDistance;
-		temp = Math.Abs(temp);
+		float sideDifference = leftHitDistance - rightHitDistance;
+		sideDifference = Math.Abs(sideDifference);
 		// Right is checked first, so when both sides are close the car steers away from the right.
 		// Steer grows as the wall nears: d = 2 gives -0.7 * 2.5 = -1.75, d = 5 gives -0.7.
 		if(rightHitDistance < 3f+extraThresholdInRaycasting && rightHitDistance > 0f)
@@ -337,7 +337,7 @@ public class AICarController : MonoBehaviour
 
 		// A mid-sized gap between the sides gives a gentle 0.2 nudge; outside this band the steer
 		// stays 0.
-		if(temp > 5f+extraThresholdInRaycasting && temp < 10f+extraThresholdInRaycasting)
+		if(sideDifference > 5f+extraThresholdInRaycasting && sideDifference < 10f+extraThresholdInRaycasting)
 		{
 			if(rightHitDistance > leftHitDistance)
 			{

@@ -34,7 +34,7 @@ public class CanyonTriggerPointsForAI : MonoBehaviour
                         // controller restores its default itself.
                         if (aiCarController.normalAccelaration > 800)
                         {
-                            IncreaseThresholdForHighSpeedCars(aiCarController);
+                            CapAccelerationForHighSpeedCars(aiCarController);
                         }
                     }
                     else if (tag == "CanyonExitPoint")
@@ -47,7 +47,7 @@ public class CanyonTriggerPointsForAI : MonoBehaviour
         }
     }
 
-    private void IncreaseThresholdForHighSpeedCars(AICarController _aiCarController)
+    private void CapAccelerationForHighSpeedCars(AICarController _aiCarController)
     {
         _aiCarController.accelaration = 800;
         _aiCarController.InvokeSetDefaultAcceleration();

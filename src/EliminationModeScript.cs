@@ -14,7 +14,7 @@ public class EliminationModeScript : MonoBehaviour
     public GameplayProgressManager progressManager;
 
     private float timer;
-    private bool timerReset;
+    private bool isTimerRunning;
     private int eliminationCount = 1;
     private ShipIndexes shipIndex;
     private List<KeyValuePair<string, float>> finalEliminationList;
@@ -44,7 +44,7 @@ public class EliminationModeScript : MonoBehaviour
     {
         // False until the game starts and while RestartTimer runs, so only one elimination starts
         // per countdown.
-        if(timerReset)
+        if(isTimerRunning)
         {
             timer -= Time.deltaTime;
             if(timer <= 0)
@@ -57,7 +57,7 @@ public class EliminationModeScript : MonoBehaviour
     {
         // Cleared before anything else so the next Update cannot start a second coroutine during
         // the 2 s wait.
-        timerReset = false;
+        isTimerRunning = false;
 
         // The countdown resumes only after the 2 s wait, so eliminations after the first come
         // about 32 s apart.
@@ -80,20 +80,20 @@ public class EliminationModeScript : MonoBehaviour
         {
             shipIndex = ShipIndexes.UserShip;
             progressManager.EliminateShip(shipIndex);
-            // Stopping this coroutine skips the code after the yield, so timerReset stays false
+            // Stopping this coroutine skips the code after the yield, so isTimerRunning stays false
             // and eliminations end.
             StopCoroutine("RestartTimer");
         }
 
         yield return new WaitForSeconds(2f);
-        timerReset = true;
+        isTimerRunning = true;
 
     }
 
     // method to start eliminationtimer when gamestarts
     private void StartEliminationTimer()
     {
-        timerReset = true;
+        isTimerRunning = true;
     }
     #endregion
 }

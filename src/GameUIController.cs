@@ -89,7 +89,7 @@ public class GameUIController : MonoBehaviour {
 	//Race Duration
 	private float timer = 0;
 	private int totalLaps;
-	private int RanktoUnlock;
+	private int bestTrackRank;
 	private int totalOpponents;
 	
 	//Controlling User Ship.
@@ -194,7 +194,7 @@ public class GameUIController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Grifact event listener for Play Tween By Index for Race Starting Lights
+	/// NGUI event listener for Play Tween By Index for Race Starting Lights
 	/// </summary>
 	public void PlayTweenForRaceStartLight() {
 		// This hides all earlier lights, then fades in the current one. Start triggers light 0,
@@ -208,7 +208,7 @@ public class GameUIController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Grifact event listener for OnGreenLightAlphaAnimationFinish Animation
+	/// NGUI event listener for OnGreenLightAlphaAnimationFinish Animation
 	/// </summary>
 	public void OnGreenLightAlphaAnimationFinish() {
 
@@ -264,8 +264,8 @@ public class GameUIController : MonoBehaviour {
 		CacheInterstitialAdsForAllScenes();
 		isGameFinished = false;
 
-		//retrieving the rank to unlock next track
-		RanktoUnlock=PlayerPrefsUtility.GetInt("Track"+Constants.CURRENT_TRACK+"Rank");
+		//retrieving the best rank on this track so far
+		bestTrackRank=PlayerPrefsUtility.GetInt("Track"+Constants.CURRENT_TRACK+"Rank");
 
 		//retrieving the championship information
 		_progressionInfo=FindObjectOfType<Progression>();
@@ -884,7 +884,7 @@ public class GameUIController : MonoBehaviour {
 		}
 		
 		//Storing the Progress so far in the Player prefs
-		if(userPosition < RanktoUnlock){
+		if(userPosition < bestTrackRank){
 			PlayerPrefsUtility.SetInt("Track"+Constants.CURRENT_TRACK+"Rank",userPosition);
 		}
 		
@@ -941,7 +941,7 @@ public class GameUIController : MonoBehaviour {
 		}
 		
 		//Storing the User's Rank for Current Track in Player Prefs
-		if(userPosition < RanktoUnlock){
+		if(userPosition < bestTrackRank){
 			PlayerPrefsUtility.SetInt("Track"+Constants.CURRENT_TRACK+"Rank",userPosition);
 		}
 		

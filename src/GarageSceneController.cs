@@ -50,9 +50,9 @@ public class GarageSceneController : ScenesBase
 	/// Raised when leaving upgrades, either back to the garage or to the store from the coins
 	/// popup.
 	/// </summary>
-	public delegate void UpgradeInfo1();
+	public delegate void UpgradeInfoClosed();
 
-	public static event UpgradeInfo1 UpgradeInfoEventListener1;
+	public static event UpgradeInfoClosed UpgradeInfoClosedEventListener;
 
 	public GameObject[] _labelsToHide;
 
@@ -285,9 +285,9 @@ public class GarageSceneController : ScenesBase
 		_garageUI.SetActive(false);
 		_upgradesUI.SetActive(false);
 		_popupUI.SetActive(false);
-		if( UpgradeInfoEventListener1 != null)
+		if( UpgradeInfoClosedEventListener != null)
 		{
-			UpgradeInfoEventListener1();
+			UpgradeInfoClosedEventListener();
 		}
 	}
 	
@@ -609,9 +609,9 @@ public class GarageSceneController : ScenesBase
 	/// </summary>
 	public void OnButtonClickBackUpgrades()
 	{
-		if( UpgradeInfoEventListener1 != null)
+		if( UpgradeInfoClosedEventListener != null)
 		{
-			UpgradeInfoEventListener1();
+			UpgradeInfoClosedEventListener();
 		}
 		garageActive();
 		_upgradesUI.SetActive(false);
@@ -991,12 +991,12 @@ public class GarageSceneController : ScenesBase
 	{
 
 	
-		int temp = PlayerPrefsUtility.GetInt("RaceUnlocked");
-		print("ascnascnasncals  " + temp);
-		if(temp == Constants.TOTAL_TRACKS)
+		int raceUnlocked = PlayerPrefsUtility.GetInt("RaceUnlocked");
+		print("ascnascnasncals  " + raceUnlocked);
+		if(raceUnlocked == Constants.TOTAL_TRACKS)
 		{
 
-			for (int i = 0; i < (temp+1) ; i++) 
+			for (int i = 0; i < (raceUnlocked+1) ; i++) 
 			{
 				if(i != 0 || i <= Constants.TOTAL_TRACKS)
 				{
@@ -1008,7 +1008,7 @@ public class GarageSceneController : ScenesBase
 		else
 		{
 
-			for ( int i = 0; i <= temp+1 ; i++) 
+			for ( int i = 0; i <= raceUnlocked+1 ; i++) 
 			{
 				if( i != 0 || i <= Constants.TOTAL_TRACKS)
 				{

@@ -18,13 +18,13 @@ public class GlowPlaneOrient : MonoBehaviour {
 	    // the screen wherever it sits.
 	    transform.rotation = Quaternion.LookRotation(-m_Camera.transform.forward, m_Camera.transform.up);
 
-        Vector3 sqrDist = m_Camera.transform.position - transform.position;
-        float val = sqrDist.sqrMagnitude;
+        Vector3 toCamera = m_Camera.transform.position - transform.position;
+        float sqrDistance = toCamera.sqrMagnitude;
 
         // Requires at least one child; GetChild(0) throws if the plane has none.
         GameObject child = transform.GetChild(0).gameObject;
 
         // The factor 0.000f makes alpha always 0, so the distance above has no visible effect.
-        child.renderer.material.color = new Color(0, 0, 0, val * 0.000f);
+        child.renderer.material.color = new Color(0, 0, 0, sqrDistance * 0.000f);
 	}
 }

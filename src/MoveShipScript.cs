@@ -9,7 +9,7 @@ public class MoveShipScript : MonoBehaviour
     private int CurrentSelectedPathIndex;
     private Vector3[] CurrentPath;
     public GameObject[] Trails;
-    private float TempTime;
+    private float TrailTime;
 
     void Start()
     {
@@ -19,7 +19,7 @@ public class MoveShipScript : MonoBehaviour
         {
             MovementPaths.Add(iTweenPath.GetPath(PathName));
             iTween.PutOnPath(gameObject, MovementPaths[0], 0);
-            TempTime = Trails[0].GetComponent<TrailRenderer>().time;
+            TrailTime = Trails[0].GetComponent<TrailRenderer>().time;
         }
 
     }
@@ -52,7 +52,7 @@ public class MoveShipScript : MonoBehaviour
         yield return null;
         foreach (GameObject Trail in Trails)
         {
-            Trail.GetComponent<TrailRenderer>().time = TempTime;
+            Trail.GetComponent<TrailRenderer>().time = TrailTime;
         }
     }
 }

@@ -33,11 +33,11 @@ public class RaceSceneInitializer : MonoBehaviour
 				_userCar = Instantiate (ResourceUtility.GetObjectFromResources (StringConstants.RESOURCE_PATH_FOR_USER_CAR_PREFABS + carDetails._prefabName)) as GameObject;
 
 				float topSpeed = SingletonBase<CarInfoProvider>.Instance.GetCurrentUpgradeValue (carId, UpgradeType.TopSpeed);
-				float noss = SingletonBase<CarInfoProvider>.Instance.GetCurrentUpgradeValue (carId, UpgradeType.Nos);
+				float nos = SingletonBase<CarInfoProvider>.Instance.GetCurrentUpgradeValue (carId, UpgradeType.Nos);
 				CarController carController = _userCar.GetComponent<CarController> ();
 				carController.normalAccelaration = topSpeed;
 				carController.rotationRate = SingletonBase<CarInfoProvider>.Instance.GetCurrentUpgradeValue (carId, UpgradeType.Handling);
-				carController.boostAccelaration = noss;
+				carController.boostAccelaration = nos;
 
 				string colorValueRGBA = PlayerPrefsUtility.GetBodyColorForCarId (carId);
 				if (!string.IsNullOrEmpty (colorValueRGBA)) {
@@ -76,7 +76,7 @@ public class RaceSceneInitializer : MonoBehaviour
 				// The race UI reads the track's progression, with or without AI.
 				GameObject progressionInfoInstance = Instantiate (Resources.Load ("Prefabs/ProgressionInfo")) as GameObject;
 				progressionInfoInstance.transform.parent = this.transform;
-				Progression progressionGameObject = progressionInfoInstance.GetComponent<Progression> ();
+				Progression progression = progressionInfoInstance.GetComponent<Progression> ();
 				// Without AI, _opponents stays an array of nulls, which EnableShipPhysics skips.
 				if (!_shouldIncludeAI) {
 						return;
@@ -101,7 +101,7 @@ public class RaceSceneInitializer : MonoBehaviour
 						}
 				}
 		
-				float[] aiCarAccelaration = progressionGameObject._tracksProgression [Constants.CURRENT_TRACK]._aiCarAcceleration;
+				float[] aiCarAccelaration = progression._tracksProgression [Constants.CURRENT_TRACK]._aiCarAcceleration;
 				int index = 0;
 				// Assumes the track's acceleration list has no more entries than there are
 				// opponents; extra entries index past _opponents.

@@ -112,11 +112,11 @@ public class UIInApp : MonoBehaviour
 	/// Coins are added only for a completed cash purchase; every other status still runs
 	/// InAppComplete so the overlay is never left showing.
 	/// </summary>
-	void InAppsUtilityEventListener(GP8InAppPurchaseStatus Message,int CoinsToAdd)
+	void InAppsUtilityEventListener(GP8InAppPurchaseStatus status,int coinsToAdd)
 	{
-		if(Message == GP8InAppPurchaseStatus.InAppPurchaseCompletedForCash)
+		if(status == GP8InAppPurchaseStatus.InAppPurchaseCompletedForCash)
 		{
-           CashFlow.AddCashToTotal(CoinsToAdd);
+           CashFlow.AddCashToTotal(coinsToAdd);
         }
 			StartCoroutine(InAppComplete());
 	}

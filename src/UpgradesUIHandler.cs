@@ -72,14 +72,14 @@ public class UpgradesUIHandler : MonoBehaviour
 		// The garage controller raises these events to rebuild or reset the panel; the handlers
 		// are removed in OnDisable so a disabled panel takes no events.
 		GarageSceneController.UpgradeInfoEventListener += checkOnStart;
-		GarageSceneController.UpgradeInfoEventListener1 += setDeactive;
+		GarageSceneController.UpgradeInfoClosedEventListener += setDeactive;
 	}
 
 	// unsubscribe from event
 	void OnDisable ()
 	{
 		GarageSceneController.UpgradeInfoEventListener -= checkOnStart;
-		GarageSceneController.UpgradeInfoEventListener1 -= setDeactive;
+		GarageSceneController.UpgradeInfoClosedEventListener -= setDeactive;
 	}
 	
 	/// <summary>
@@ -90,10 +90,10 @@ public class UpgradesUIHandler : MonoBehaviour
 		TotalCoins = CashFlow.GetTotalCash();
 		
 		// Parented under this panel so the car data shares its lifetime.
-		GameObject _temp = Instantiate(Resources.Load("Prefabs/CarsInfo")) as GameObject;
+		GameObject carsInfoObject = Instantiate(Resources.Load("Prefabs/CarsInfo")) as GameObject;
 
-		_temp.transform.parent = transform;
-		_carsInfo = _temp.GetComponent<CarFactory>();
+		carsInfoObject.transform.parent = transform;
+		_carsInfo = carsInfoObject.GetComponent<CarFactory>();
 		
 		_car = _carsInfo._cars[_carId];
 		
@@ -171,10 +171,10 @@ public class UpgradesUIHandler : MonoBehaviour
 		{
 			Destroy(_carsInfo.gameObject);
 		}
-		GameObject _temp = Instantiate(Resources.Load("Prefabs/CarsInfo")) as GameObject;
+		GameObject carsInfoObject = Instantiate(Resources.Load("Prefabs/CarsInfo")) as GameObject;
 		
-		_temp.transform.parent = transform;
-		_carsInfo = _temp.GetComponent<CarFactory>();
+		carsInfoObject.transform.parent = transform;
+		_carsInfo = carsInfoObject.GetComponent<CarFactory>();
 			
 		_car = _carsInfo._cars[_carId];
 		
