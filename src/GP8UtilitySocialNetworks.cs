@@ -169,28 +169,28 @@ public static class GP8UtilitySocialNetworks
     private static void CallFBFeed(Dictionary<string, string> dictionaryForFacebookFeed)
     {
         //List of Strings
-        string facebookInviteLink = string.Empty;
+        string facebookFeedToId = string.Empty;
         // These keys are required here as well, so a dictionary built for invites also works for
         // sharing.
-        string facebookInviteMessage = dictionaryForFacebookFeed["FacebookInviteMessage"];
-        string facebookInviteFilters = dictionaryForFacebookFeed["FacebookInviteFilters"];
-        string facebookInviteData = dictionaryForFacebookFeed["FacebookInviteData"];
-        string facebookInviteExcludeIds = dictionaryForFacebookFeed["FacebookInviteExcludeIds"];
-        string facebookInviteMaxFriends = dictionaryForFacebookFeed["FacebookInviteMaxFriends"];
-        string _facebookFeedToId = null;
-        string _facebookFeedLink = null;
-        string _facebookFeedLinkName = null;
-        string _facebookFeedLinkCaption = null;
-        bool _callbackAddPictureURLMediaSourceToDict = false;
+        string facebookFeedLink = dictionaryForFacebookFeed["FacebookInviteMessage"];
+        string facebookFeedLinkName = dictionaryForFacebookFeed["FacebookInviteFilters"];
+        string facebookFeedLinkCaption = dictionaryForFacebookFeed["FacebookInviteData"];
+        string facebookFeedLinkDescription = dictionaryForFacebookFeed["FacebookInviteExcludeIds"];
+        string facebookFeedPicture = dictionaryForFacebookFeed["FacebookInviteMaxFriends"];
+        string facebookFeedMediaSource = null;
+        string facebookFeedActionName = null;
+        string facebookFeedActionLink = null;
+        string facebookFeedReference = null;
+        bool shouldSendFeedProperties = false;
         Dictionary<string, string[]> dict = new Dictionary<string, string[]>();
-        Dictionary<string, string[]> mediaSourceToDictMedia = null;
-        if (_callbackAddPictureURLMediaSourceToDict)
+        Dictionary<string, string[]> facebookFeedProperties = null;
+        if (shouldSendFeedProperties)
         {
-            mediaSourceToDictMedia = dict;
+            facebookFeedProperties = dict;
         }
 
         //FB.Feed API
-        FB.Feed(facebookInviteLink, facebookInviteMessage, facebookInviteFilters, facebookInviteData, facebookInviteExcludeIds, facebookInviteMaxFriends, _facebookFeedToId, _facebookFeedLink, _facebookFeedLinkName, _facebookFeedLinkCaption, mediaSourceToDictMedia, FacebookCallback);
+        FB.Feed(facebookFeedToId, facebookFeedLink, facebookFeedLinkName, facebookFeedLinkCaption, facebookFeedLinkDescription, facebookFeedPicture, facebookFeedMediaSource, facebookFeedActionName, facebookFeedActionLink, facebookFeedReference, facebookFeedProperties, FacebookCallback);
     }
 
     /// <summary>
