@@ -703,7 +703,6 @@ public class CarController : MonoBehaviour
 
     public float GetUserShipVelocity()
     {
-        float userShipVelocity = rigidbody.velocity.magnitude;
-        return userShipVelocity;
+        return rigidbody.velocity.magnitude;
     }
 }

@@ -28,8 +28,7 @@ public class FPSDisplay : MonoBehaviour
 		{
             // display two fractional digits (f2 format)
             float fps = accum/frames;
-            string format = System.String.Format("{0:F2} FPS",fps);
-			fpsString = format;
+			fpsString = System.String.Format("{0:F2} FPS",fps);
 			timeleft = updateInterval;
 			accum = 0.0F;
 			frames = 0;

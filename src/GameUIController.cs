@@ -747,9 +747,7 @@ public class GameUIController : MonoBehaviour {
 		// gives 4530 % 60 = 30, so "01:15:30".
 		string milliseconds= (TotalTime * 60 % 60).ToString("00");
 		
-		string GameTime = minutes + ":" + seconds + ":" + milliseconds;
-		
-		return GameTime;
+		return minutes + ":" + seconds + ":" + milliseconds;
 	}
 	
 	public void ResetTimer() {

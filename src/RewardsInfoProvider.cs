@@ -37,8 +37,7 @@ public class RewardsInfoProvider : SingletonBase<RewardsInfoProvider>
 						return null;
 				}
 
-				Reward rewardForPosition = Array.Find (rewards, p => p._type == rewardType);
-				return rewardForPosition;
+				return Array.Find (rewards, p => p._type == rewardType);
 		}
 
 		/// <summary>
@@ -46,8 +45,6 @@ public class RewardsInfoProvider : SingletonBase<RewardsInfoProvider>
 		/// </summary>
 		public int getCoins (int trackNumber, int position)
 		{
-				int coins = _rewardsInfo._levelRewards [trackNumber]._rewards [position]._coins;
-				return coins;
-
+				return _rewardsInfo._levelRewards [trackNumber]._rewards [position]._coins;
 		}
 }

@@ -27,8 +27,7 @@ public class TracksInfoProvider : SingletonBase<TracksInfoProvider>
 		public Track getDefaultTrackForScene (string sceneName)
 		{
 				// Returns the first track for the scene, or null when none matches.
-				Track track = Array.Find (_tracksInfo._tracks, p => p._sceneName == sceneName);
-				return track;
+				return Array.Find (_tracksInfo._tracks, p => p._sceneName == sceneName);
 		}
 
 		/// <summary>
