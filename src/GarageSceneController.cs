@@ -183,7 +183,7 @@ public class GarageSceneController : ScenesBase
 		{
 			GP8UtilityAdvertisement.ShowInterstitial(GameStates.MainMenu.ToString());
 		}
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE);
 	}
 	
 	void garageActive()
@@ -195,7 +195,7 @@ public class GarageSceneController : ScenesBase
 		{
 			GP8UtilityAdvertisement.ShowInterstitial(GameStates.Garage.ToString());
 		}
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE);
 	}
 	
 	void mainMenuActive()
@@ -206,7 +206,7 @@ public class GarageSceneController : ScenesBase
 		Constants.CURRENT_GAMESTATE = GameStates.MainMenu.ToString();
 		_mainManuUI.SetActive(true);
 		GP8UtilityAdvertisement.ShowBannerAdsOnTop();
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE);
 	}
 	
 	void selectModeActive()
@@ -215,7 +215,7 @@ public class GarageSceneController : ScenesBase
 		Constants.CURRENT_GAMESTATE = GameStates.SelectMode.ToString();
 		_modeUI.SetActive(true);
 		GP8UtilityAdvertisement.ShowBannerAdsOnTop();
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE);
 	}
 
 	void selectTrackActive()
@@ -227,7 +227,7 @@ public class GarageSceneController : ScenesBase
 		{
 			GP8UtilityAdvertisement.ShowInterstitial(GameStates.SelectRace.ToString());
 		}
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE);
 	}
 
 	void carPaintUIActive()
@@ -239,7 +239,7 @@ public class GarageSceneController : ScenesBase
 		{
 			GP8UtilityAdvertisement.ShowInterstitial(GameStates.CarPaint.ToString());
 		}
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE);
 	}
 	
 	void settingsActive()
@@ -251,7 +251,7 @@ public class GarageSceneController : ScenesBase
 		{
 			GP8UtilityAdvertisement.ShowInterstitial(GameStates.Settings.ToString());
 		}
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE);
 	}
 	
 	void upgradesActive()
@@ -263,7 +263,7 @@ public class GarageSceneController : ScenesBase
 		{
 			GP8UtilityAdvertisement.ShowInterstitial(GameStates.Upgrades.ToString());
 		}
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE);
 	}
 	
 	void storeActive()
@@ -271,7 +271,7 @@ public class GarageSceneController : ScenesBase
 		Constants.CURRENT_GAMESTATE = GameStates.Store.ToString();
 		_storeUI.SetActive(true);
 		GP8UtilityAdvertisement.ShowBannerAdsOnTop();
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE);
 	}
 
 
@@ -313,7 +313,7 @@ public class GarageSceneController : ScenesBase
 	{
 		_tutorialUI.SetActive(true);
 		_cameraHandlerScript.enabled = false;
-		GP8UtilityAnalytics.AnalyticsLogEvent ("Tutorial from " + Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent ("Tutorial from " + Constants.CURRENT_GAMESTATE);
 	}
 
 	public void OnLeaderboardButtonClicked()
@@ -499,7 +499,7 @@ public class GarageSceneController : ScenesBase
 		
 		_storeUI.SetActive(true);
 
-		GP8UtilityAnalytics.AnalyticsLogEvent ("Store From " + Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent ("Store From " + Constants.CURRENT_GAMESTATE);
 	}
 
 	/// <summary>
@@ -548,13 +548,13 @@ public class GarageSceneController : ScenesBase
 	
 		_storeUI.SetActive(false);
 
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString () + " from Store");
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE + " from Store");
 	}
 
 	public void OnButtonClickSettings()
 	{
 		_cameraHandlerScript.enabled = false;
-		GP8UtilityAnalytics.AnalyticsLogEvent ("Settings From " + Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent ("Settings From " + Constants.CURRENT_GAMESTATE);
 		settingsActive();
 		_mainMenu_2.SetActive(false);
 		_topBar.SetActive(true);
@@ -580,14 +580,14 @@ public class GarageSceneController : ScenesBase
 		OnButtonClickBack();
 		_topBar.SetActive(false);
 
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString () + " from Settings");
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE + " from Settings");
 	}
 
 	public void OnButtonClickCarPaint()
 	{
 		_garageUI.SetActive(false);
 		
-		GP8UtilityAnalytics.AnalyticsLogEvent ("CarPaint From " + Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent ("CarPaint From " + Constants.CURRENT_GAMESTATE);
 		carPaintUIActive();
 	}
 
@@ -601,7 +601,7 @@ public class GarageSceneController : ScenesBase
 		_colorPicker.SetActive(false);
 		print ("BackButton3");
 
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString () + " from CarPaint");
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE + " from CarPaint");
 	}
 
 	/// <summary>
@@ -617,7 +617,7 @@ public class GarageSceneController : ScenesBase
 		_upgradesUI.SetActive(false);
 		print ("BackButton4");
 
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString () + " from Upgrades");
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE + " from Upgrades");
 	}
 
 	/// <summary>
@@ -631,7 +631,7 @@ public class GarageSceneController : ScenesBase
 		}
 		_garageUI.SetActive(false);
 		_cameraHandlerScript.enabled = false;
-		GP8UtilityAnalytics.AnalyticsLogEvent ("Upgrades From " + Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent ("Upgrades From " + Constants.CURRENT_GAMESTATE);
 		upgradesActive();
 	}
 
@@ -726,7 +726,7 @@ public class GarageSceneController : ScenesBase
 		_topBar.SetActive(false);
 		Invoke("EnableViewModeUI", 0.5f);
 
-		GP8UtilityAnalytics.AnalyticsLogEvent ("CarView From " + Constants.CURRENT_GAMESTATE.ToString ());
+		GP8UtilityAnalytics.AnalyticsLogEvent ("CarView From " + Constants.CURRENT_GAMESTATE);
 	}
 
 	/// <summary>
@@ -743,7 +743,7 @@ public class GarageSceneController : ScenesBase
 		iTween.MoveTo(Camera.main.gameObject, _cameraPositionForGarage.localPosition, 1f);
 		iTween.RotateTo(Camera.main.gameObject, _cameraPositionForGarage.localRotation.eulerAngles, 1f);
 
-		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE.ToString () + " from CarView");
+		GP8UtilityAnalytics.AnalyticsLogEvent (Constants.CURRENT_GAMESTATE + " from CarView");
 	}
 	
 	/// <summary>
